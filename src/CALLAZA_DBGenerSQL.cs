@@ -435,7 +435,7 @@ namespace CALLAZA.Base
 					{
 						// The DI metadata object is released explicitly, because the DI API can
 						// hold metadata locks until its COM objects are freed.
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserTables);
+						if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboUserTables)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserTables);
 						callaza_l_sboUserTables					= null;
 					}
 				}
@@ -553,7 +553,7 @@ namespace CALLAZA.Base
 									// field.
 									if (callaza_l_sboUserFieldsMD != null) 
 									{
-										System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserFieldsMD);
+										if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboUserFieldsMD)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserFieldsMD);
 										callaza_l_sboUserFieldsMD		= null;
 									}
 
@@ -634,7 +634,7 @@ namespace CALLAZA.Base
 				{				
 					if (callaza_l_sboUserFieldsMD != null) 
 					{
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserFieldsMD);
+						if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboUserFieldsMD)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserFieldsMD);
 						callaza_l_sboUserFieldsMD					= null;
 					}
 				}
@@ -878,22 +878,22 @@ namespace CALLAZA.Base
 					// The COM objects are released in reverse order of how they were obtained.
 					if (callaza_l_sboFields != null) 
 					{
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboFields);
+						if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboFields)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboFields);
 						callaza_l_sboFields					= null;
 					}
 					if (callaza_l_sboUserFields != null) 
 					{
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserFields);
+						if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboUserFields)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserFields);
 						callaza_l_sboUserFields				= null;
 					}
 					if (callaza_l_sboUserTable != null) 
 					{
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserTable);
+						if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboUserTable)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserTable);
 						callaza_l_sboUserTable				= null;
 					}
 					if (callaza_l_sboUserTables != null) 
 					{
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserTables);
+						if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboUserTables)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserTables);
 						callaza_l_sboUserTables				= null;
 					}
 					if (callaza_l_clsDataSupply != null)
@@ -1559,7 +1559,7 @@ namespace CALLAZA.Base
 							// that no state from the previous code carries over.
 							if (callaza_l_sboUserObjectsMD != null) 
 							{
-								System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserObjectsMD);
+								if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboUserObjectsMD)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserObjectsMD);
 								callaza_l_sboUserObjectsMD							= null;
 							}
 							callaza_l_sboUserObjectsMD								= (SAPbobsCOM.UserObjectsMD)callaza_i_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oUserObjectsMD);										
@@ -1771,7 +1771,7 @@ namespace CALLAZA.Base
 								// open DI object covers the rows being removed.
 								if (callaza_l_sboUserObjectsMD != null) 
 								{
-									System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserObjectsMD);
+									if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboUserObjectsMD)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserObjectsMD);
 									callaza_l_sboUserObjectsMD						= null;
 								}
 
@@ -2000,7 +2000,7 @@ namespace CALLAZA.Base
 				{									
 					if (callaza_l_sboUserObjectsMD != null) 
 					{
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserObjectsMD);
+						if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_l_sboUserObjectsMD)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_l_sboUserObjectsMD);
 						callaza_l_sboUserObjectsMD										= null;
 					}
 				}

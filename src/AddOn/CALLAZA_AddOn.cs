@@ -357,6 +357,18 @@ namespace CALLAZA.Base.AddOn
                 //Create the request SAP Business callaza_i_sboApplication object
                 CALLAZA_m_GetSapApplication(out callaza_i_sboApplication);
 
+                // The client's events reach the add-on through these five handlers.
+                callaza_i_sboApplication.AppEvent += new SAPbouiCOM._IApplicationEvents_AppEventEventHandler(CALLAZA_m_Application_AppEvent);
+                callaza_i_bRegisteredAppEvent = true;
+                callaza_i_sboApplication.MenuEvent += new SAPbouiCOM._IApplicationEvents_MenuEventEventHandler(CALLAZA_m_Application_MenuEvent);
+                callaza_i_bRegisteredMenuEvent = true;
+                callaza_i_sboApplication.ItemEvent += new SAPbouiCOM._IApplicationEvents_ItemEventEventHandler(CALLAZA_m_Application_ItemEvent);
+                callaza_i_bRegisteredItemEvent = true;
+                callaza_i_sboApplication.FormDataEvent += new SAPbouiCOM._IApplicationEvents_FormDataEventEventHandler(CALLAZA_m_Application_FormDataEvent);
+                callaza_i_bRegisteredFormDataEvent = true;
+                callaza_i_sboApplication.RightClickEvent += new SAPbouiCOM._IApplicationEvents_RightClickEventEventHandler(CALLAZA_m_Application_RightClickEvent);
+                callaza_i_bRegisteredRightClickEvent = true;
+
                 // The application must be connected before anything below reads the company or
                 // builds the business object.
                 callaza_i_sCompanyName = callaza_i_sboApplication.Company.Name;  
@@ -407,7 +419,7 @@ namespace CALLAZA.Base.AddOn
                 CALLAZA_m_DeleteMenu();
                 if (callaza_i_sboApplication != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboApplication);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_i_sboApplication)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboApplication);
                     callaza_i_sboApplication = null;
                 }
                 System.Windows.Forms.MessageBox.Show(e.Message);
@@ -2719,7 +2731,7 @@ namespace CALLAZA.Base.AddOn
             // The COM object is released and finalizers are forced to run, so that the DI
             // connection does not stay open until a later collection.
             if (callaza_i_sboCompany.Connected)	callaza_i_sboCompany.Disconnect();
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboCompany);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_i_sboCompany)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboCompany);
             callaza_i_sboCompany = null;
             GC.Collect();
             GC.WaitForPendingFinalizers();
@@ -2831,12 +2843,12 @@ namespace CALLAZA.Base.AddOn
             {
                 if (callaza_a_sboField != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_a_sboField);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_a_sboField)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_a_sboField);
                     callaza_a_sboField = null;
                 }
                 if (callaza_a_sboUserTable != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_a_sboUserTable);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_a_sboUserTable)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_a_sboUserTable);
                     callaza_a_sboUserTable = null;
                 }
             }
@@ -3368,7 +3380,7 @@ namespace CALLAZA.Base.AddOn
             } finally {
                 // The GUI API object is needed only to obtain the application, so it is released
                 // at once.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(sboGuiApi);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(sboGuiApi)) System.Runtime.InteropServices.Marshal.ReleaseComObject(sboGuiApi);
                 sboGuiApi = null;
             }
         }

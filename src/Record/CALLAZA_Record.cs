@@ -273,12 +273,12 @@ namespace CALLAZA.Base.Record
 
                 if (lColFields != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(lColFields);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(lColFields)) System.Runtime.InteropServices.Marshal.ReleaseComObject(lColFields);
                     lColFields = null;
                 }
                 if (lUserTable != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(lUserTable);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(lUserTable)) System.Runtime.InteropServices.Marshal.ReleaseComObject(lUserTable);
                     lUserTable = null;
                 }
             }

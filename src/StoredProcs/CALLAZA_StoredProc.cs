@@ -160,7 +160,7 @@ namespace CALLAZA.Base.StoredProcs
                 // cleared so the next call on this instance starts from null.
                 if (callaza_i_sboRecordset != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboRecordset);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_i_sboRecordset)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboRecordset);
                     callaza_i_sboRecordset = null;
                 }
             }
@@ -261,7 +261,7 @@ namespace CALLAZA.Base.StoredProcs
             {
                 if (callaza_i_sboRecordset != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboRecordset);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_i_sboRecordset)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboRecordset);
                     callaza_i_sboRecordset = null;
                 }
             }
@@ -354,7 +354,7 @@ namespace CALLAZA.Base.StoredProcs
             {
                 if (callaza_i_sboRecordset != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboRecordset);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_i_sboRecordset)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboRecordset);
                     callaza_i_sboRecordset = null;
                 }
             }
@@ -475,7 +475,7 @@ namespace CALLAZA.Base.StoredProcs
             {
                 if (callaza_i_sboRecordset != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboRecordset);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(callaza_i_sboRecordset)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_i_sboRecordset);
                     callaza_i_sboRecordset = null;
                 }
             }
@@ -588,8 +588,8 @@ namespace CALLAZA.Base.StoredProcs
                 {
                     // Each Field enumerated from the collection is a separate COM wrapper and is
                     // released before the collection itself.
-                    foreach (SAPbobsCOM.Field f in sboFields) System.Runtime.InteropServices.Marshal.ReleaseComObject(f);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(sboFields);
+                    foreach (SAPbobsCOM.Field f in sboFields) if (System.Runtime.InteropServices.Marshal.IsComObject(f)) System.Runtime.InteropServices.Marshal.ReleaseComObject(f);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(sboFields)) System.Runtime.InteropServices.Marshal.ReleaseComObject(sboFields);
                     sboFields = null;
                 }
 
