@@ -357,18 +357,6 @@ namespace CALLAZA.Base.AddOn
                 //Create the request SAP Business callaza_i_sboApplication object
                 CALLAZA_m_GetSapApplication(out callaza_i_sboApplication);
 
-                // The client's events reach the add-on through these five handlers.
-                callaza_i_sboApplication.AppEvent += new SAPbouiCOM._IApplicationEvents_AppEventEventHandler(CALLAZA_m_Application_AppEvent);
-                callaza_i_bRegisteredAppEvent = true;
-                callaza_i_sboApplication.MenuEvent += new SAPbouiCOM._IApplicationEvents_MenuEventEventHandler(CALLAZA_m_Application_MenuEvent);
-                callaza_i_bRegisteredMenuEvent = true;
-                callaza_i_sboApplication.ItemEvent += new SAPbouiCOM._IApplicationEvents_ItemEventEventHandler(CALLAZA_m_Application_ItemEvent);
-                callaza_i_bRegisteredItemEvent = true;
-                callaza_i_sboApplication.FormDataEvent += new SAPbouiCOM._IApplicationEvents_FormDataEventEventHandler(CALLAZA_m_Application_FormDataEvent);
-                callaza_i_bRegisteredFormDataEvent = true;
-                callaza_i_sboApplication.RightClickEvent += new SAPbouiCOM._IApplicationEvents_RightClickEventEventHandler(CALLAZA_m_Application_RightClickEvent);
-                callaza_i_bRegisteredRightClickEvent = true;
-
                 // The application must be connected before anything below reads the company or
                 // builds the business object.
                 callaza_i_sCompanyName = callaza_i_sboApplication.Company.Name;  
@@ -411,6 +399,20 @@ namespace CALLAZA.Base.AddOn
                 // formats are read.
                 CALLAZA_m_GetSboLicence(true);
                 CALLAZA_m_HandleVseobecneNastavenia(); 
+
+                // The client's events reach the add-on through these five handlers. They are
+                // subscribed last, so the client forms that the start-up opens and closes (the
+                // About form) raise nothing here.
+                callaza_i_sboApplication.AppEvent += new SAPbouiCOM._IApplicationEvents_AppEventEventHandler(CALLAZA_m_Application_AppEvent);
+                callaza_i_bRegisteredAppEvent = true;
+                callaza_i_sboApplication.MenuEvent += new SAPbouiCOM._IApplicationEvents_MenuEventEventHandler(CALLAZA_m_Application_MenuEvent);
+                callaza_i_bRegisteredMenuEvent = true;
+                callaza_i_sboApplication.ItemEvent += new SAPbouiCOM._IApplicationEvents_ItemEventEventHandler(CALLAZA_m_Application_ItemEvent);
+                callaza_i_bRegisteredItemEvent = true;
+                callaza_i_sboApplication.FormDataEvent += new SAPbouiCOM._IApplicationEvents_FormDataEventEventHandler(CALLAZA_m_Application_FormDataEvent);
+                callaza_i_bRegisteredFormDataEvent = true;
+                callaza_i_sboApplication.RightClickEvent += new SAPbouiCOM._IApplicationEvents_RightClickEventEventHandler(CALLAZA_m_Application_RightClickEvent);
+                callaza_i_bRegisteredRightClickEvent = true;
             }
             catch (Exception e)
             {
