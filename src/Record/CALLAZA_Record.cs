@@ -224,9 +224,9 @@ namespace CALLAZA.Base.Record
                         {
                             string ls_ErrMsg = "Company {" + callaza_i_sboCompany.CompanyName + "}:  UserTable {" + callaza_i_sUserTable + "}:  UserField {" + lsUserField + "} " + error.Message + " !";
                             rs_RecordResult = CALLAZA_m_GenerateRecordResultCALLAZA(ls_ErrMsg);
-                            // The error result built above is thrown away by this throw. The outer
-                            // catch wraps the message again.
-                            throw new Exception(ls_ErrMsg);
+                            // An unknown field, or a value its field does not take, returns this error
+                            // result without a write. The finally block still clears the queued values.
+                            return rs_RecordResult;
                         }
                     }
 
