@@ -251,11 +251,6 @@ namespace CALLAZA.Base.StoredProcs
                 callaza_lcls_ResultSP.CALLAZA_p_ErrorMsg = callaza_ls_ErrMsg + " {" + callaza_a_sNameSP + "} : \r\n" + error.Message;
 
                 callaza_lcls_ResultSP.CALLAZA_p_ResultTable = new DataTable();
-
-                // Throwing here discards the error result built just above. Callers of the batch
-                // method see only the exception message.
-                throw new Exception("CALLAZA_StroredProc :: RunSP :: " + error.Message);
-
             }
             finally
             {

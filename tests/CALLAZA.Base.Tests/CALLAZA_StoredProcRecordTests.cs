@@ -161,10 +161,10 @@ namespace CALLAZA.Base.Tests
                 callaza_l_clsSP.CALLAZA_m_RunSP(callaza_i_sSP, new ArrayList { "x", 1 }, new ArrayList { "NV" }).CALLAZA_p_ErrorMsg);
             Assert.False(callaza_i_sboCompany.InTransaction);
 
-            // The batch run reports a failing call by an exception carrying the server's text
-            Exception callaza_l_exError = Assert.Throws<Exception>(() => callaza_l_clsSP.CALLAZA_m_RunBatchSP(callaza_i_sSP, new ArrayList { "x" }, 1, 1));
-            Assert.StartsWith("CALLAZA_StroredProc :: RunSP :: ", callaza_l_exError.Message);
-            Assert.EndsWith("which was not supplied.", callaza_l_exError.Message);
+            // The batch run reports a failing call by the error result carrying the server's text
+            callaza_l_clsResult = callaza_l_clsSP.CALLAZA_m_RunBatchSP(callaza_i_sSP, new ArrayList { "x" }, 1, 1);
+            Assert.True(callaza_l_clsResult.CALLAZA_p_IsError);
+            Assert.EndsWith("which was not supplied.", callaza_l_clsResult.CALLAZA_p_ErrorMsg);
             Assert.False(callaza_i_sboCompany.InTransaction);
         }
 
@@ -186,7 +186,7 @@ namespace CALLAZA.Base.Tests
             // Failures neither commit nor roll back the caller's work
             Assert.True(callaza_l_clsSP.CALLAZA_m_RunSP(callaza_i_sSP, new ArrayList { "a" }).CALLAZA_p_IsError);
             Assert.True(callaza_l_clsSP.CALLAZA_m_RunSP(callaza_i_sSP, new ArrayList { "a" }, true).CALLAZA_p_IsError);
-            Assert.Throws<Exception>(() => callaza_l_clsSP.CALLAZA_m_RunBatchSP(callaza_i_sSP, new ArrayList { "a" }, 1, 1));
+            Assert.True(callaza_l_clsSP.CALLAZA_m_RunBatchSP(callaza_i_sSP, new ArrayList { "a" }, 1, 1).CALLAZA_p_IsError);
             Assert.True(callaza_i_sboCompany.InTransaction);
             Assert.Equal("1|||0|;", CALLAZA_m_TableRows());
 
