@@ -1752,7 +1752,7 @@ namespace CALLAZA.Base
 										}
 										else
 										{
-											callaza_l_sMessageText						= CALLAZA_m_AlignMessage("{" + callaza_l_sCode + "}" + callaza_i_sDistance + callaza_i_sExist, callaza_i_sDistance);  
+											callaza_l_sMessageText						= CALLAZA_m_AlignMessage("{" + callaza_l_sCode + "}" + callaza_i_sDistance + callaza_i_sGenOK, callaza_i_sDistance);  
 										}
 									}
 									else
