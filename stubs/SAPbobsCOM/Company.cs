@@ -58,13 +58,14 @@ namespace SAPbobsCOM
             return cookie;
         }
 
-        /// <summary>Takes the UI client's connection context "cookie;companyDB".</summary>
+        /// <summary>Takes the UI client's connection context "cookie;companyDB;user".</summary>
         public int SetSboLoginContext(string context)
         {
             string[] parts = (context ?? "").Split(';');
-            if (parts.Length != 2 || parts[1] == "") return Fail(-8037, "Invalid connection context");
+            if (parts.Length != 3 || parts[1] == "") return Fail(-8037, "Invalid connection context");
             if (cookie == null || parts[0] != cookie) return Fail(-8037, "Invalid connection context cookie");
             CompanyDB = parts[1];
+            UserName = parts[2];
             return 0;
         }
 

@@ -54,15 +54,15 @@ namespace SAPbouiCOM
         public string DatabaseName { get { return db.CompanyDB; } }
         public string UserName { get; private set; }
 
-        /// <summary>The context a DI company logs in with: "cookie;companyDB".</summary>
-        public string GetConnectionContext(string bstrCookie) { return bstrCookie + ";" + db.CompanyDB; }
+        /// <summary>The context a DI company logs in with: "cookie;companyDB;user".</summary>
+        public string GetConnectionContext(string bstrCookie) { return bstrCookie + ";" + db.CompanyDB + ";" + UserName; }
 
         /// <summary>The client's own DI company, connected to the same database (the same object each time).</summary>
         public object GetDICompany()
         {
             if (di == null)
             {
-                var c = new SAPbobsCOM.Company { CompanyDB = db.CompanyDB };
+                var c = new SAPbobsCOM.Company { CompanyDB = db.CompanyDB, UserName = UserName };
                 if (c.Connect() != 0) throw new Exception("Company - Could not connect the DI company [" + db.CompanyDB + "]");
                 di = c;
             }
