@@ -24,7 +24,8 @@ namespace CALLAZA.Base.Tests
                     Thread.Sleep(100);
                     System.Windows.Forms.Form callaza_l_frm = null;
                     try { if (Application.OpenForms.Count > callaza_l_iBefore) callaza_l_frm = Application.OpenForms[Application.OpenForms.Count - 1]; } catch { }
-                    if (callaza_l_frm == null || !callaza_l_frm.IsHandleCreated) continue;
+                    // A dialog's owner form (shown, not modal) opens before the dialog itself
+                    if (callaza_l_frm == null || !callaza_l_frm.IsHandleCreated || !callaza_l_frm.Modal) continue;
                     callaza_l_frm.Invoke(new Action(() =>
                     {
                         string s = callaza_l_frm.Text;
