@@ -184,8 +184,8 @@ namespace CALLAZA.Base.Form
                         callaza_l_iLength = callaza_l_clsColumn.CALLAZA_p_Value.Length;
 
                     // Both sides are upper-cased, so "abc" and "ABC" match. An empty search value
-                    // gives a window of 0 and returns -1, so it never matches.
-                    if (callaza_l_clsColumn.CALLAZA_p_Value.ToUpper().IndexOf(callaza_a_sValue.ToUpper(), 0, callaza_l_iLength) > -1)
+                    // never matches (IndexOf would find it at 0 in every row).
+                    if (callaza_a_sValue != "" && callaza_l_clsColumn.CALLAZA_p_Value.ToUpper().IndexOf(callaza_a_sValue.ToUpper(), 0, callaza_l_iLength) > -1)
                     {
                         callaza_l_iRowContainValue = callaza_l_iRow;
                         break;
