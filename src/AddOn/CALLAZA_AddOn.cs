@@ -3132,7 +3132,8 @@ namespace CALLAZA.Base.AddOn
                     string[] callaza_a_sToRemove = System.IO.Directory.GetDirectories(callaza_a_sClassDirectory);
                     // Under the add-on folder, only the reports folder and the folder of the
                     // current version are kept. Form copies of every other version are deleted.
-                    foreach (string callaza_a_sRemove in callaza_a_sToRemove) if (callaza_a_sRemove != callaza_a_sClassDirectory + "\\" + callaza_i_sReportsDirectorySrc && callaza_a_sRemove != callaza_a_sClassDirectory + "\\" + callaza_i_sAddOnVersion.Replace(".", "_")) callaza_a_clsToRemove.Add(callaza_a_sRemove);
+                    // Folders are compared by name, as GetDirectories joins with the platform's separator.
+                    foreach (string callaza_a_sRemove in callaza_a_sToRemove) if (System.IO.Path.GetFileName(callaza_a_sRemove) != callaza_i_sReportsDirectorySrc && System.IO.Path.GetFileName(callaza_a_sRemove) != callaza_i_sAddOnVersion.Replace(".", "_")) callaza_a_clsToRemove.Add(callaza_a_sRemove);
                     if (callaza_a_clsToRemove.Count > 0)
                     {
                         foreach (string callaza_a_sRemove2 in callaza_a_clsToRemove) System.IO.Directory.Delete(callaza_a_sRemove2, true);
