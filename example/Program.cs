@@ -129,7 +129,7 @@ namespace CALLAZA.Example
             callaza_l_sboApplication.RaiseItemEvent(callaza_l_sboForm.UniqueID, new SAPbouiCOM.ItemEvent { FormUID = callaza_l_sboForm.UniqueID, ItemUID = "1", EventType = SAPbouiCOM.BoEventTypes.et_ITEM_PRESSED, Before_Action = false });
             Console.WriteLine("Status bar:      " + callaza_l_sboApplication.StatusBar.LastText);
             callaza_l_sboForm.Close();
-            Console.WriteLine("Forms open:      " + callaza_l_clsAddOn.CALLAZA_p_FormsCollection.Count + " add-on form(s)");
+            Console.WriteLine("Form closed:     " + callaza_l_sboApplication.Forms.Count + " client form(s) open (" + callaza_l_sboApplication.Forms.ActiveForm.Title + "), " + callaza_l_clsAddOn.CALLAZA_p_FormsCollection.Count + " add-on form(s)");
             callaza_l_clsAddOn.CALLAZA_m_CompanyDisconnect();
             return 0;
         }
