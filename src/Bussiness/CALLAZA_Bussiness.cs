@@ -160,33 +160,23 @@ namespace CALLAZA.Base.Bussiness
 
         #region CALLAZA_m_ExistLic
         /// <summary>
-        /// Tells whether the settings table has the user field U_&lt;name&gt;
+        /// Tells whether the settings table has the user field U_&lt;name&gt;; false when the
+        /// settings table does not exist yet
         /// </summary>
         /// <param name="callaza_a_sName">The field name without "U_"</param>
         public bool CALLAZA_m_ExistLic(string callaza_a_sName)
         {
-            bool callaza_retVal = false;
-            SAPbobsCOM.UserTable callaza_l_sboUserTable = null;
-            SAPbobsCOM.Fields callaza_l_sboFields = null;
-            try
+            // The field catalog is read whole and filtered here, so the SQL holds no value.
+            using (CALLAZA_DataSupply callaza_l_clsDataSupply = new CALLAZA_DataSupply(callaza_i_clsAddOn.CALLAZA_p_SboCompany, "SELECT TableID, AliasID FROM CUFD"))
             {
-                callaza_l_sboUserTable = callaza_i_clsAddOn.CALLAZA_p_SboCompany.UserTables.Item(callaza_i_clsAddOn.CALLAZA_p_TableNAS);
-                callaza_l_sboFields = callaza_l_sboUserTable.UserFields.Fields;
-                for (int callaza_l_i = 0; callaza_l_i < callaza_l_sboFields.Count; callaza_l_i++)
+                foreach (CALLAZA_Row callaza_l_clsRow in callaza_l_clsDataSupply.CALLAZA_p_Rows)
                 {
-                    if (string.Equals(callaza_l_sboFields.Item(callaza_l_i).Name, "U_" + callaza_a_sName, StringComparison.OrdinalIgnoreCase))
-                    {
-                        callaza_retVal = true;
-                        break;
-                    }
+                    if (string.Equals(CALLAZA_m_GetColumnValue(callaza_l_clsRow, "TableID"), "@" + callaza_i_clsAddOn.CALLAZA_p_TableNAS, StringComparison.OrdinalIgnoreCase)
+                        && string.Equals(CALLAZA_m_GetColumnValue(callaza_l_clsRow, "AliasID"), callaza_a_sName, StringComparison.OrdinalIgnoreCase))
+                        return true;
                 }
             }
-            finally
-            {
-                CALLAZA_m_Release(callaza_l_sboFields);
-                CALLAZA_m_Release(callaza_l_sboUserTable);
-            }
-            return callaza_retVal;
+            return false;
         }
         #endregion
 
