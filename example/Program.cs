@@ -24,6 +24,8 @@ namespace CALLAZA.Example
         protected override CALLAZA.Base.Form.CALLAZA_Form CALLAZA_m_LoaderCallazaForms(string callaza_a_sFormName, object callaza_a_ParentObject)
         {
             if (callaza_a_sFormName == "CALLAZA_EXAMPLE") return new CALLAZA_ExampleForm(this, callaza_a_sFormName, callaza_a_ParentObject);
+            // The handler of the client's own forms lets their events bubble
+            if (callaza_a_sFormName == "CALLAZA_SAPFORM") return new CALLAZA.Base.Form.CALLAZA_Form(this, callaza_a_sFormName, callaza_a_ParentObject);
             return null;
         }
 
@@ -119,6 +121,7 @@ namespace CALLAZA.Example
             // The add-on program's own start steps
             callaza_l_clsAddOn.CALLAZA_p_AddOnVersion = "1.0.0";
             callaza_l_clsAddOn.CALLAZA_m_HandleUserForms(true);
+            callaza_l_clsAddOn.CALLAZA_m_CreateForm("CALLAZA_SAPFORM", null);
             callaza_l_clsAddOn.CALLAZA_m_CreateMenu("CALLAZA_SAPMENU");
             Console.WriteLine("Menu:            " + callaza_l_sboApplication.Menus.Item("CALLAZA_EXAMPLE_OPEN").String);
 

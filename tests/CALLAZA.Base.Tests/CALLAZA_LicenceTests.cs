@@ -12,32 +12,20 @@ namespace CALLAZA.Base.Tests
     public class CALLAZA_LicenceTests
     {
         #region Set-up
-        /// <summary>The example add-on with a handler of the client's own forms, as an add-on that opens client forms has</summary>
-        private class CALLAZA_LicenceAddOn : CALLAZA_ExampleAddOn
-        {
-            public CALLAZA_LicenceAddOn() : base("A") { }
-
-            protected override CALLAZA.Base.Form.CALLAZA_Form CALLAZA_m_LoaderCallazaForms(string callaza_a_sFormName, object callaza_a_ParentObject)
-            {
-                if (callaza_a_sFormName == "CALLAZA_SAPFORM") return new CALLAZA.Base.Form.CALLAZA_Form(this, callaza_a_sFormName, callaza_a_ParentObject);
-                return base.CALLAZA_m_LoaderCallazaForms(callaza_a_sFormName, callaza_a_ParentObject);
-            }
-        }
-
         private SAPbouiCOM.Application callaza_i_sboApplication;
 
         /// <summary>Starts the add-on on the stand-in client (English) and creates the settings table with the given fields</summary>
-        private CALLAZA_LicenceAddOn CALLAZA_m_Start(params string[] callaza_a_asFields)
+        private CALLAZA_ExampleAddOn CALLAZA_m_Start(params string[] callaza_a_asFields)
         {
             callaza_i_sboApplication = CALLAZA_ExampleProgram.CALLAZA_m_SetUpHost(SAPbouiCOM.BoLanguages.ln_English);
-            CALLAZA_LicenceAddOn callaza_l_clsAddOn = new CALLAZA_LicenceAddOn();
+            CALLAZA_ExampleAddOn callaza_l_clsAddOn = new CALLAZA_ExampleAddOn("A");
             callaza_l_clsAddOn.CALLAZA_m_CreateForm("CALLAZA_SAPFORM", null);
             if (callaza_a_asFields.Length > 0) CALLAZA_m_AddFields(callaza_l_clsAddOn, callaza_a_asFields);
             return callaza_l_clsAddOn;
         }
 
         /// <summary>Adds fields to the settings table through the DI API, creating the table first if needed</summary>
-        private static void CALLAZA_m_AddFields(CALLAZA_LicenceAddOn callaza_a_clsAddOn, params string[] callaza_a_asFields)
+        private static void CALLAZA_m_AddFields(CALLAZA_ExampleAddOn callaza_a_clsAddOn, params string[] callaza_a_asFields)
         {
             SAPbobsCOM.Company callaza_l_sboCompany = callaza_a_clsAddOn.CALLAZA_p_SboCompany;
             SAPbobsCOM.UserTablesMD callaza_l_sboTable = (SAPbobsCOM.UserTablesMD)callaza_l_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oUserTables);
@@ -65,7 +53,7 @@ namespace CALLAZA.Base.Tests
             return callaza_l_sRecord;
         }
 
-        private static string CALLAZA_m_Encrypt(CALLAZA_LicenceAddOn callaza_a_clsAddOn, string callaza_a_sRecord)
+        private static string CALLAZA_m_Encrypt(CALLAZA_ExampleAddOn callaza_a_clsAddOn, string callaza_a_sRecord)
         {
             return callaza_a_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_p_GlobalCrypting.CALLAZA_m_EncryptDataG("A", callaza_a_sRecord);
         }
@@ -79,7 +67,7 @@ namespace CALLAZA.Base.Tests
         [Fact]
         public void CALLAZA_LicenceKeyFile_CompanyFileWinsWritingReplacesAndSettingsFieldTakesPriority()
         {
-            CALLAZA_LicenceAddOn callaza_l_clsAddOn = CALLAZA_m_Start();
+            CALLAZA_ExampleAddOn callaza_l_clsAddOn = CALLAZA_m_Start();
             string callaza_l_sDir = AppDomain.CurrentDomain.BaseDirectory;
             string callaza_l_sOld = Path.Combine(callaza_l_sDir, "CALLAZA_EXAMPLE.lic");
             string callaza_l_sLsb = Path.Combine(callaza_l_sDir, "CALLAZA_EXAMPLE.lsb");
@@ -121,7 +109,7 @@ namespace CALLAZA.Base.Tests
         [Fact]
         public void CALLAZA_GetSboLicence_ReadsTheStoredRecordOrTheAboutForm()
         {
-            CALLAZA_LicenceAddOn callaza_l_clsAddOn = CALLAZA_m_Start("CALLAZA_LIC");
+            CALLAZA_ExampleAddOn callaza_l_clsAddOn = CALLAZA_m_Start("CALLAZA_LIC");
             int callaza_l_iForms = callaza_i_sboApplication.Forms.Count;
             string callaza_l_sRecord = CALLAZA_m_Record("20240101", "20241231", "INST-1", "SYS-1", "HW-1", "EX", "12345678");
             callaza_l_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_UpdateLic(CALLAZA_m_Encrypt(callaza_l_clsAddOn, callaza_l_sRecord), "U_CALLAZA_LIC");
@@ -162,7 +150,7 @@ namespace CALLAZA.Base.Tests
         [Fact]
         public void CALLAZA_VerifyLicences_RefusesNoRowsWrongHashWrongCodeAndWrongCompany()
         {
-            CALLAZA_LicenceAddOn callaza_l_clsAddOn = CALLAZA_m_Start("CALLAZA_LIC", "CALLAZA_LICF", "CALLAZA_WLIC");
+            CALLAZA_ExampleAddOn callaza_l_clsAddOn = CALLAZA_m_Start("CALLAZA_LIC", "CALLAZA_LICF", "CALLAZA_WLIC");
             callaza_l_clsAddOn.CALLAZA_p_AddOnAllOK = true;
             CALLAZA.Base.Bussiness.CALLAZA_Bussiness callaza_l_clsBussiness = callaza_l_clsAddOn.CALLAZA_p_Bussiness;
             CALLAZA.Base.Hash.CALLAZA_Hashing callaza_l_clsHashing = new CALLAZA.Base.Hash.CALLAZA_Hashing(System.Text.Encoding.ASCII.GetBytes("ECALLAZA_EXAMPLEX"), System.Text.Encoding.ASCII);
@@ -214,7 +202,7 @@ namespace CALLAZA.Base.Tests
         [Fact]
         public void CALLAZA_Verify1Licence_RefusesEachRuleWithOneOrSeveralMessages()
         {
-            CALLAZA_LicenceAddOn callaza_l_clsAddOn = CALLAZA_m_Start();
+            CALLAZA_ExampleAddOn callaza_l_clsAddOn = CALLAZA_m_Start();
             bool callaza_l_bHard, callaza_l_bPlus;
             string callaza_l_sMsg;
             // Date, add-on code, company ID, from, to, grace limit
@@ -241,7 +229,7 @@ namespace CALLAZA.Base.Tests
         [Fact]
         public void CALLAZA_ParseLicenceDFL_RefusesMissingFieldsMismatchesAndExpiry()
         {
-            CALLAZA_LicenceAddOn callaza_l_clsAddOn = CALLAZA_m_Start();
+            CALLAZA_ExampleAddOn callaza_l_clsAddOn = CALLAZA_m_Start();
             // The caller's form; a refused file never writes its key into the form's item CALLAZA_ELIC
             SAPbouiCOM.Form callaza_l_sboForm = callaza_i_sboApplication.Forms.GetForm("169", 0);
             string callaza_l_sFile = Path.Combine(Path.GetTempPath(), "CALLAZA_LicenceTests.xml");

@@ -238,7 +238,7 @@ namespace CALLAZA.Base.Tests
 
             string callaza_l_sOut = callaza_l_swOut.ToString();
             Assert.Contains("Menu:            Example form", callaza_l_sOut);
-            Assert.Contains("Form opened:     CALLAZA_EXAMPLE1 'CALLAZA Example' visible=True", callaza_l_sOut);
+            Assert.Contains("Form opened:     CALLAZA_EXAMPLE2 'CALLAZA Example' visible=True", callaza_l_sOut);
             Assert.Contains("Status bar:      Item 1 was pressed.", callaza_l_sOut);
             Assert.Contains("Form closed:     1 client form(s) open (Main Menu), 0 add-on form(s)", callaza_l_sOut);
         }
