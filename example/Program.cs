@@ -41,18 +41,15 @@ namespace CALLAZA.Example
     /// </summary>
     public class CALLAZA_ExampleMenu : CALLAZA.Base.Menu.CALLAZA_Menu
     {
-        private CALLAZA_AddOn callaza_i_clsAddOn;
-
         public CALLAZA_ExampleMenu(CALLAZA_AddOn callaza_a_clsAddOn, string callaza_a_sMenuName)
             : base(callaza_a_clsAddOn, callaza_a_sMenuName)
         {
-            callaza_i_clsAddOn = callaza_a_clsAddOn;
         }
 
         public override void CALLAZA_m_HandleMenuEvent(ref SAPbouiCOM.MenuEvent pVal, out bool BubbleEvent)
         {
             BubbleEvent = true;
-            if (pVal.MenuUID == "CALLAZA_EXAMPLE_OPEN" && !pVal.BeforeAction) callaza_i_clsAddOn.CALLAZA_m_CreateForm("CALLAZA_EXAMPLE", this);
+            if (pVal.MenuUID == "CALLAZA_EXAMPLE_OPEN" && !pVal.BeforeAction) CALLAZA_p_AddOn.CALLAZA_m_CreateForm("CALLAZA_EXAMPLE", this);
         }
     }
 
