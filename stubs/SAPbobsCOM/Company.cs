@@ -21,9 +21,7 @@ namespace SAPbobsCOM
         public string CompanyDB { get; set; }
         public string Server { get; set; }
         public string UserName { get; set; }
-        public string Password { get; set; }
         public string DbUserName { get; set; }
-        public string DbPassword { get; set; }
         public bool UseTrusted { get; set; }
         public BoDataServerTypes DbServerType { get; set; } = BoDataServerTypes.dst_MSSQL2008;
         public bool Connected { get; private set; }

@@ -36,7 +36,6 @@ namespace SAPbobsCOM
 
         public int RecordCount { get { return rows.Count; } }
         public bool EoF { get { return pos >= rows.Count; } }
-        public bool BoF { get { return pos == 0; } }
         public void MoveFirst() { pos = 0; }
         public void MoveNext() { if (pos < rows.Count) pos++; }
 

@@ -80,40 +80,23 @@ namespace SAPbouiCOM
     {
         public string MenuUID { get; set; }
         public bool BeforeAction { get; set; }
-        public bool InnerEvent { get; set; }
     }
 
     /// <summary>Item event arguments; the host sets them when it acts.</summary>
     public class ItemEvent
     {
         public string FormUID { get; set; }
-        public string FormTypeEx { get; set; }
-        public int FormType { get; set; }
-        public int FormTypeCount { get; set; }
-        public int FormMode { get; set; }
         public string ItemUID { get; set; }
-        public string ColUID { get; set; }
-        public int Row { get; set; }
         public BoEventTypes EventType { get; set; }
         public bool BeforeAction { get; set; }
         public bool Before_Action { get { return BeforeAction; } set { BeforeAction = value; } }
-        public bool ActionSuccess { get; set; }
-        public bool Action_Success { get { return ActionSuccess; } set { ActionSuccess = value; } }
-        public bool InnerEvent { get; set; }
-        public bool ItemChanged { get; set; }
-        public int CharPressed { get; set; }
     }
 
     /// <summary>Form data event arguments; the host sets them when it acts.</summary>
     public class BusinessObjectInfo
     {
         public string FormUID { get; set; }
-        public string FormTypeEx { get; set; }
         public BoEventTypes EventType { get; set; }
-        public bool BeforeAction { get; set; }
-        public bool ActionSuccess { get; set; }
-        public string ObjectKey { get; set; }
-        public string Type { get; set; }
     }
 
     /// <summary>Right-click event arguments; the host sets them when it acts.</summary>
@@ -121,11 +104,6 @@ namespace SAPbouiCOM
     {
         public string FormUID { get; set; }
         public string ItemUID { get; set; }
-        public string ColUID { get; set; }
-        public int Row { get; set; }
-        public BoEventTypes EventType { get; set; }
-        public bool BeforeAction { get; set; }
-        public bool ActionSuccess { get; set; }
     }
 
     #endregion

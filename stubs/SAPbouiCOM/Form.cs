@@ -53,7 +53,6 @@ namespace SAPbouiCOM
 
         public void Select() { App.Forms.Active = this; }
 
-        public void Freeze(bool newVal) { }
 
         public void Update() { }
 
@@ -70,8 +69,7 @@ namespace SAPbouiCOM
         {
             return new ItemEvent
             {
-                FormUID = UniqueID, FormTypeEx = TypeEx, FormType = Type, FormTypeCount = TypeCount, FormMode = (int)Mode,
-                ItemUID = "", ColUID = "", Row = -1, EventType = BoEventTypes.et_FORM_CLOSE, BeforeAction = before, ActionSuccess = !before
+                FormUID = UniqueID, ItemUID = "", EventType = BoEventTypes.et_FORM_CLOSE, BeforeAction = before
             };
         }
     }
@@ -221,7 +219,6 @@ namespace SAPbouiCOM
     /// <summary>The link arrow item; it holds no value of its own.</summary>
     public class LinkedButton
     {
-        public string LinkedObjectType { get; set; } = "";
     }
 
     public class CheckBox

@@ -88,7 +88,6 @@ namespace SAPbouiCOM
 
         public void ClearSelections() { selection.Clear(); }
 
-        public bool IsRowSelected(int Row) { return selection.Contains(Row); }
 
         /// <summary>
         /// Row order: the first selected row strictly after FirstRow, else -1. Selection order: the

@@ -167,14 +167,14 @@ namespace CALLAZA.Base.Tests
 
             // A stored hash that does not match: refused silently, the loaded fields are cleared
             callaza_l_clsBussiness.CALLAZA_m_UpdateLic(CALLAZA_m_Encrypt(callaza_l_clsAddOn, CALLAZA_m_Record(callaza_l_asWrongCode)), "U_CALLAZA_LIC");
-            callaza_l_clsBussiness.CALLAZA_m_UpdateLic("0123456789ABCDEF", "U_CALLAZA_LICF");
+            callaza_l_clsAddOn.CALLAZA_m_RegistryLicenceKeyDB2("0123456789ABCDEF");
             callaza_l_clsAddOn.CALLAZA_m_GetSboLicence(true);
             Assert.False(callaza_l_clsAddOn.CALLAZA_m_VerifyLicences());
             Assert.Equal("", callaza_l_clsAddOn.CALLAZA_p_DFLicenceACOD + callaza_l_clsAddOn.CALLAZA_p_DFLicenceTo);
             Assert.Equal("", callaza_i_sboApplication.LastMessageBoxText);
 
             // The hash matches a record for another add-on code: a hard error, reported at once, the fields stay
-            callaza_l_clsBussiness.CALLAZA_m_UpdateLic(callaza_l_clsHashing.CALLAZA_m_ComputeHash(string.Concat(callaza_l_asWrongCode)), "U_CALLAZA_LICF");
+            callaza_l_clsAddOn.CALLAZA_m_RegistryLicenceKeyDB2(callaza_l_clsHashing.CALLAZA_m_ComputeHash(string.Concat(callaza_l_asWrongCode)));
             callaza_l_clsAddOn.CALLAZA_m_GetSboLicence(true);
             Assert.False(callaza_l_clsAddOn.CALLAZA_m_VerifyLicences());
             Assert.Equal("CALLAZA_EXAMPLE: The licence is issued for another add-on code.", callaza_i_sboApplication.LastMessageBoxText);
