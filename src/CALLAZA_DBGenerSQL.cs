@@ -187,6 +187,7 @@ namespace CALLAZA.Base
 				int callaza_a_iMaxCounter, ref int callaza_a_iIncrementCount, out string callaza_a_sErrorMessage)
 				{
 				callaza_a_sErrorMessage					= "";
+				string callaza_l_sStepError				= "";	// each step clears its own text: keep the text of the step that failed
 				bool callaza_l_bResult					= true;
    			
 				try			
@@ -198,22 +199,31 @@ namespace CALLAZA.Base
 					// Build functions (if the case)					 
 					if (callaza_a_dsClassDataset.Tables.Contains("function")) 
 					{
-						if (!CALLAZA_m_CreateFunctions(callaza_a_dsClassDataset, callaza_a_iMaxCounter, ref callaza_a_iIncrementCount, out callaza_a_sErrorMessage))
+						if (!CALLAZA_m_CreateFunctions(callaza_a_dsClassDataset, callaza_a_iMaxCounter, ref callaza_a_iIncrementCount, out callaza_l_sStepError))
+						{
 							callaza_l_bResult				= false;
+							callaza_a_sErrorMessage			= callaza_l_sStepError;
+						}
 					}
 
 					// Build stored procedures
 					if (callaza_a_dsClassDataset.Tables.Contains("procedure")) 
 					{
-						if (!CALLAZA_m_CreateStoredProcedures(callaza_a_dsClassDataset, callaza_a_iMaxCounter, ref callaza_a_iIncrementCount, out callaza_a_sErrorMessage))
+						if (!CALLAZA_m_CreateStoredProcedures(callaza_a_dsClassDataset, callaza_a_iMaxCounter, ref callaza_a_iIncrementCount, out callaza_l_sStepError))
+						{
 							callaza_l_bResult				= false;
+							callaza_a_sErrorMessage			= callaza_l_sStepError;
+						}
 					}
 
 					// Build indexes (if the case)
 					if (callaza_a_dsClassDataset.Tables.Contains("index")) 
 					{
-						if (!CALLAZA_m_CreateIndexes(callaza_a_dsClassDataset, callaza_a_iMaxCounter, ref callaza_a_iIncrementCount, out callaza_a_sErrorMessage))
+						if (!CALLAZA_m_CreateIndexes(callaza_a_dsClassDataset, callaza_a_iMaxCounter, ref callaza_a_iIncrementCount, out callaza_l_sStepError))
+						{
 							callaza_l_bResult				= false;
+							callaza_a_sErrorMessage			= callaza_l_sStepError;
+						}
 					}	
 
 					//9.1.02

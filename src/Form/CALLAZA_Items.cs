@@ -98,11 +98,19 @@ namespace CALLAZA.Base.Form
         }
 
         /// <summary>
-        /// The value of the bound user data source as the source keeps it; "" without a source.
+        /// The value of the bound user data source as the source keeps it; without a source (an item
+        /// bound to a company table) the value that the client's edit text or combo box holds.
         /// </summary>
         public string CALLAZA_p_Value
         {
-            get { return CALLAZA_ColumnMtx.CALLAZA_m_GetSourceValue(callaza_i_sboUserDataSource); }
+            get
+            {
+                if (callaza_i_sboUserDataSource != null) return CALLAZA_ColumnMtx.CALLAZA_m_GetSourceValue(callaza_i_sboUserDataSource);
+                object callaza_l_oSpecific = callaza_i_sboItem.Specific;
+                if (callaza_l_oSpecific is SAPbouiCOM.EditText) return ((SAPbouiCOM.EditText)callaza_l_oSpecific).Value;
+                if (callaza_l_oSpecific is SAPbouiCOM.ComboBox) return ((SAPbouiCOM.ComboBox)callaza_l_oSpecific).Value;
+                return "";
+            }
         }
 
         /// <summary>

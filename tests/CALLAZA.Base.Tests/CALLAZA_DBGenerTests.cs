@@ -259,6 +259,14 @@ namespace CALLAZA.Base.Tests
             Assert.Equal(new[] { "{CALLAZA_SP_A}\t..... created", "{CALLAZA_SP_B}\t..... error" }, Messages());
             Assert.Equal(new[] { 1, 0, 0 }, new[] { "A", "B", "C" }.Select(n => Count("sysobjects", "name='CALLAZA_SP_" + n + "'")));
             Assert.Contains("{CALLAZA_SP_B}\t..... error" + Environment.NewLine + callaza_l_sError, File.ReadAllText(callaza_i_sLogFile));
+
+            // A function clashing with an existing procedure keeps its text although the procedures after it succeed
+            Assert.False(Procedures(Parse("<StoredProcedures>"
+                + "<function uid='1'><name>CALLAZA_SP_A</name><content>CREATE FUNCTION [dbo].[CALLAZA_SP_A] (@a INT) RETURNS INT AS BEGIN RETURN @a END</content></function>"
+                + "<procedure uid='1'><name>CALLAZA_SP_C</name><content>CREATE PROCEDURE [dbo].[CALLAZA_SP_C] AS SELECT 1 AS c</content></procedure>"
+                + "</StoredProcedures>"), out callaza_l_sError));
+            Assert.Equal("There is already an object named 'CALLAZA_SP_A' in the database.", callaza_l_sError);
+            Assert.Equal(1, Count("sysobjects", "name='CALLAZA_SP_C'"));
         }
 
         [Fact]

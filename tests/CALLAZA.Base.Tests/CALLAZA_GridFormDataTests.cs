@@ -371,21 +371,27 @@ namespace CALLAZA.Base.Tests
 
             callaza_i_sbo.Mode = UI.BoFormMode.fm_ADD_MODE;
             Assert.False(callaza_l_p.CALLAZA_m_TestMandatoryItems(out callaza_l_s));
-            Assert.Equal("Fill in the mandatory fields:Note. Quantity. Kind. ", callaza_l_s);
+            Assert.Equal("Fill in the mandatory fields:Note. Quantity. Kind. Reference. ", callaza_l_s);
             Assert.False(callaza_l_p.CALLAZA_m_TestMandatoryItemsU(out callaza_l_s));
-            Assert.Equal("Fill in the mandatory fields:Note. Quantity. Kind. ", callaza_l_s);
+            Assert.Equal("Fill in the mandatory fields:Note. Quantity. Kind. Reference. ", callaza_l_s);
 
             // A number shown as zero is missing only for the variant reading the shown text by type
             callaza_i_sbo.Mode = UI.BoFormMode.fm_UPDATE_MODE;
             TypeIn("txtNote", "N");
             TypeIn("txtQty", "0,00");
             ((UI.ComboBox)callaza_i_sbo.Items.Item("cmbKind").Specific).Select("A");
+            TypeIn("txtRef", "R1");
             Assert.True(callaza_l_p.CALLAZA_m_TestMandatoryItems(out callaza_l_s));
             Assert.Equal("", callaza_l_s);
             Assert.False(callaza_l_p.CALLAZA_m_TestMandatoryItemsU(out callaza_l_s));
             Assert.Equal("Fill in the mandatory fields:Quantity. ", callaza_l_s);
             TypeIn("txtQty", "1 250,50");
             Assert.True(callaza_l_p.CALLAZA_m_TestMandatoryItemsU(out callaza_l_s));
+
+            // An item bound to a company table (no user data source) is missing when its client item is empty
+            TypeIn("txtRef", "");
+            Assert.False(callaza_l_p.CALLAZA_m_TestMandatoryItems(out callaza_l_s));
+            Assert.Equal("Fill in the mandatory fields:Reference. ", callaza_l_s);
         }
 
         [Fact]
