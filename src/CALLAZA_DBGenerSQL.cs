@@ -1375,8 +1375,9 @@ namespace CALLAZA.Base
 
 				// ANSI_NULLS ON is set before creation, because the setting is stored with the
 				// procedure or function when it is created. It is set again afterwards for the
-				// session.
-				string callaza_l_sOnWithDelete				= "EXEC ('SET ANSI_NULLS ON')";
+				// session. It is sent as a statement of its own: inside EXEC ('...') it would end
+				// with that batch.
+				string callaza_l_sOnWithDelete				= "SET ANSI_NULLS ON";
 				string callaza_l_sDropProcedure				= "DROP PROCEDURE [dbo].[callaza_parameter]";
 				string callaza_l_sDropFunction				= "DROP FUNCTION [dbo].[callaza_parameter]";
 				// An index is dropped as table.index, so the table name is built into this

@@ -2527,10 +2527,9 @@ namespace CALLAZA.Base.AddOn
                     {
                         canRetry = false;
                         string sbuffer = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_LogMsgWrite_01");
-                        // The message box also logs through this method. Because canRetry is
-                        // false, that nested write cannot retry on an IOException, but it can
-                        // still run into the same failure again.
-                        CALLAZA_m_MessageBox(callaza_i_sBaseFormName, sbuffer + "\r\n" + e.Message, 1, "OK", "", "");
+                        // The client's message box is called directly: CALLAZA_m_MessageBox logs
+                        // through this method and would run into the same failure again.
+                        callaza_i_sboApplication.MessageBox(sbuffer + "\r\n" + e.Message, 1, "OK", "", "");
                     }
                 }
             }
@@ -2804,6 +2803,9 @@ namespace CALLAZA.Base.AddOn
                             if (callaza_a_sboRow.Table.Columns.Contains(sField)) if (callaza_a_sboRow[sField].ToString().ToUpper() == "NO") blnField = false;
                             if (blnField)
                             {
+                                // The previous row's user table is released before the next lookup.
+                                if (callaza_a_sboUserTable != null && System.Runtime.InteropServices.Marshal.IsComObject(callaza_a_sboUserTable)) System.Runtime.InteropServices.Marshal.ReleaseComObject(callaza_a_sboUserTable);
+                                callaza_a_sboUserTable = null;
                                 // Only table names containing one of the namespace prefixes are
                                 // looked up as user tables. The lookup throws when the table is
                                 // missing, and the catch below then marks the test as failed.
@@ -3595,7 +3597,7 @@ namespace CALLAZA.Base.AddOn
                     // collection.
                     callaza_i_clsCurrentFormCALLAZA.CALLAZA_m_HandleFormEvent(ref pVal, out BubbleEvent);
                 }
-                else if (pVal.FormUID.ToUpper().IndexOf("F_") != -1)
+                else if (callaza_i_clsCurrentFormSAP != null && pVal.FormUID.ToUpper().IndexOf("F_") != -1)
                 {
                     callaza_i_clsCurrentFormSAP.CALLAZA_m_HandleFormEvent(ref pVal, out BubbleEvent);
                     callaza_i_clsCurrentForm = callaza_i_clsCurrentFormSAP;
@@ -3628,7 +3630,7 @@ namespace CALLAZA.Base.AddOn
                     callaza_i_clsCurrentFormCALLAZA = (CALLAZA.Base.Form.CALLAZA_Form)callaza_i_htFormsCollection[BusinessObjectInfo.FormUID];                    
                     callaza_i_clsCurrentFormCALLAZA.CALLAZA_m_HandleFormDataEvent(ref BusinessObjectInfo, out BubbleEvent);
                 }
-                else if (BusinessObjectInfo.FormUID.ToUpper().IndexOf("F_") != -1)
+                else if (callaza_i_clsCurrentFormSAP != null && BusinessObjectInfo.FormUID.ToUpper().IndexOf("F_") != -1)
                     callaza_i_clsCurrentFormSAP.CALLAZA_m_HandleFormDataEvent(ref BusinessObjectInfo, out BubbleEvent);
                 else
                     BubbleEvent = true;
@@ -3763,10 +3765,8 @@ namespace CALLAZA.Base.AddOn
                 callaza_a_clsForm.Select();
                 if (callaza_a_clsForm.CALLAZA_p_SaveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    if ((callaza_a_clsTempStream = callaza_a_clsForm.CALLAZA_p_SaveFileDialog.OpenFile()) != null)
-                    {
-                        callaza_i_sSaveFileName = ((System.IO.FileStream)callaza_a_clsTempStream).Name;
-                    }
+                    // Only the name is needed: the file is neither created nor emptied.
+                    callaza_i_sSaveFileName = callaza_a_clsForm.CALLAZA_p_SaveFileDialog.FileName;
                 }
                 else
                     callaza_i_sSaveFileName = "";

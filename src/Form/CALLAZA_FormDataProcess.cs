@@ -446,9 +446,9 @@ namespace CALLAZA.Base.Form
 									}
 								}
 								break;
-							// Other item types leave sValue and sType unchanged from the previous
-							// item, so the check below then reuses those values.
+							// Other item types are not checked: an empty type passes the check below.
 							default:     //robustnost
+								sType = "";
 								break;
 						}
 						#endregion
@@ -669,8 +669,8 @@ namespace CALLAZA.Base.Form
 
 								colCells = sboColumn.Cells;
 
-								// Column types not listed keep sValue from the previous column or
-								// row, so the check reuses that value.
+								// Column types not listed are not checked: an empty type passes the
+								// check below.
 								switch (eColumnType)
 								{
 									case BoFormItemTypes.it_STATIC:
@@ -701,6 +701,9 @@ namespace CALLAZA.Base.Form
 										}
 										break;
 
+									default:
+										sType = "";
+										break;
 								}
 							}
 

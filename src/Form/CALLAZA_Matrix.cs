@@ -173,19 +173,15 @@ namespace CALLAZA.Base.Form
 
                     callaza_i_sboMatrix.GetLineData(callaza_l_iRow);
 
-                    // The search window is the shorter of the two lengths, so this works as a
-                    // case-insensitive prefix test rather than a substring test. For example, cell
-                    // "ABCDEF" with value "abc" has a window of 3 and matches at 0. Value "CD" has
-                    // a window of 2, sees only "AB" and fails. Cell "AB" with value "ABC" has a
-                    // window of 2 and cannot hold the longer value.
                     if( callaza_l_clsColumn.CALLAZA_p_Value.Length > callaza_a_sValue.Length)
                         callaza_l_iLength = callaza_a_sValue.Length;
                     else
                         callaza_l_iLength = callaza_l_clsColumn.CALLAZA_p_Value.Length;
 
+                    // The whole cell is searched, so cell "ABCDEF" holds both "abc" and "CD".
                     // Both sides are upper-cased, so "abc" and "ABC" match. An empty search value
                     // never matches (IndexOf would find it at 0 in every row).
-                    if (callaza_a_sValue != "" && callaza_l_clsColumn.CALLAZA_p_Value.ToUpper().IndexOf(callaza_a_sValue.ToUpper(), 0, callaza_l_iLength) > -1)
+                    if (callaza_a_sValue != "" && callaza_l_clsColumn.CALLAZA_p_Value.ToUpper().IndexOf(callaza_a_sValue.ToUpper()) > -1)
                     {
                         callaza_l_iRowContainValue = callaza_l_iRow;
                         break;

@@ -164,14 +164,17 @@ namespace CALLAZA.Base.Record
         /// </summary>
         private CALLAZA_RecordResult CALLAZA_m_Operation(callaza_enum_RecordOperation callaza_a_enum)
         {
+            SAPbobsCOM.UserTables lUserTables = null;
             SAPbobsCOM.UserTable lUserTable = null;
+            SAPbobsCOM.UserFields lUserFields = null;
             SAPbobsCOM.Fields lColFields = null;
             CALLAZA_RecordResult rs_RecordResult = null;
             try
             {
                 try
                 {
-                    lUserTable = (SAPbobsCOM.UserTable)callaza_i_sboCompany.UserTables.Item(callaza_i_sUserTable);
+                    lUserTables = callaza_i_sboCompany.UserTables;
+                    lUserTable = (SAPbobsCOM.UserTable)lUserTables.Item(callaza_i_sUserTable);
                 }
                 catch
                 {
@@ -181,7 +184,8 @@ namespace CALLAZA.Base.Record
                     return rs_RecordResult;
                 }
 
-                lColFields = lUserTable.UserFields.Fields;
+                lUserFields = lUserTable.UserFields;
+                lColFields = lUserFields.Fields;
                 // The fields are emptied first so that values from an earlier use of the same
                 // UserTable object are not carried into this write.
                 this.CALLAZA_m_ClearFields(lColFields);
@@ -276,11 +280,13 @@ namespace CALLAZA.Base.Record
                     if (System.Runtime.InteropServices.Marshal.IsComObject(lColFields)) System.Runtime.InteropServices.Marshal.ReleaseComObject(lColFields);
                     lColFields = null;
                 }
+                if (lUserFields != null && System.Runtime.InteropServices.Marshal.IsComObject(lUserFields)) System.Runtime.InteropServices.Marshal.ReleaseComObject(lUserFields);
                 if (lUserTable != null)
                 {
                     if (System.Runtime.InteropServices.Marshal.IsComObject(lUserTable)) System.Runtime.InteropServices.Marshal.ReleaseComObject(lUserTable);
                     lUserTable = null;
                 }
+                if (lUserTables != null && System.Runtime.InteropServices.Marshal.IsComObject(lUserTables)) System.Runtime.InteropServices.Marshal.ReleaseComObject(lUserTables);
             }
 
             return rs_RecordResult;

@@ -88,10 +88,10 @@ namespace CALLAZA.Base.StoredProcs
                         // in ls_Params keeps the procedure name apart from the first value.
                         if (li_index == li_Count) { ls_Mod = ""; } else { ls_Mod = ", "; };
 
-                        // Only String and Int32 values are written. Any other type is skipped and
-                        // adds nothing, not even its separator, so later values move one position
-                        // to the left. A null entry makes GetType throw, and the catch block
-                        // reports that as an error result.
+                        // String, Int32, Int64, Decimal, DateTime and Boolean values are written.
+                        // Any other type is skipped and adds nothing, not even its separator, so
+                        // later values move one position to the left. A null entry makes GetType
+                        // throw, and the catch block reports that as an error result.
                         switch (ltipo.Name)
                         {
                             case "String":
@@ -101,6 +101,12 @@ namespace CALLAZA.Base.StoredProcs
                                 break;
                             case "Int32":
                                 ls_Params = ls_Params + objParam.ToString() + ls_Mod;
+                                break;
+                            case "Int64":
+                            case "Decimal":
+                            case "DateTime":
+                            case "Boolean":
+                                ls_Params = ls_Params + CALLAZA_m_FormatTypedParam(objParam) + ls_Mod;
                                 break;
                         }
                     }
@@ -210,6 +216,12 @@ namespace CALLAZA.Base.StoredProcs
                             case "Int32":
                                 ls_Params = ls_Params + objParam.ToString() + ls_Mod;
                                 break;
+                            case "Int64":
+                            case "Decimal":
+                            case "DateTime":
+                            case "Boolean":
+                                ls_Params = ls_Params + CALLAZA_m_FormatTypedParam(objParam) + ls_Mod;
+                                break;
                         }
                     }
 
@@ -310,6 +322,12 @@ namespace CALLAZA.Base.StoredProcs
                                 break;
                             case "Int32":
                                 ls_Params = ls_Params + objParam.ToString() + ls_Mod;
+                                break;
+                            case "Int64":
+                            case "Decimal":
+                            case "DateTime":
+                            case "Boolean":
+                                ls_Params = ls_Params + CALLAZA_m_FormatTypedParam(objParam) + ls_Mod;
                                 break;
                         }
                     }
@@ -488,6 +506,16 @@ namespace CALLAZA.Base.StoredProcs
         private static string CALLAZA_m_FormatNumericParam(object callaza_a_oValue)
         {
             return Convert.ToDecimal(callaza_a_oValue).ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Writes a long or decimal as an invariant number, a date as 'yyyyMMdd HH:mm:ss' and a bool as 1 or 0.
+        /// </summary>
+        private static string CALLAZA_m_FormatTypedParam(object callaza_a_oValue)
+        {
+            if (callaza_a_oValue is DateTime) return "'" + ((DateTime)callaza_a_oValue).ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+            if (callaza_a_oValue is bool) return (bool)callaza_a_oValue ? "1" : "0";
+            return CALLAZA_m_FormatNumericParam(callaza_a_oValue);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace SAPbobsCOM
 {
     /// <summary>
     /// Runs the statement forms the add-on sends against the in-memory database:
-    /// SELECT/DELETE/UPDATE on one table, EXEC ('...') with SET and CREATE/DROP of procedures,
+    /// SELECT/DELETE/UPDATE on one table, SET, EXEC ('...') with CREATE/DROP of procedures,
     /// functions and indexes, and EXEC of a procedure whose body is one SELECT of expressions.
     /// </summary>
     public class Recordset
@@ -94,6 +94,7 @@ namespace SAPbobsCOM
                 foreach (DataRow r in Where(t, m.Groups[2], lits)) t.Rows.Remove(r);
             }
             else if ((m = ReUpdate.Match(s)).Success) Update(m, lits);
+            else if (Regex.IsMatch(s, @"^SET\s", Opt)) return;
             else if ((m = ReExecBatch.Match(s)).Success) Batch(lits[int.Parse(m.Groups[1].Value)]);
             else if ((m = ReExecProc.Match(s)).Success) RunProcedure(Name(m.Groups[1].Value), m.Groups[2].Value, lits);
             else throw Sql.Err("Incorrect syntax near '" + Restore(s.Split(' ')[0], lits) + "'.");
@@ -296,13 +297,12 @@ namespace SAPbobsCOM
 
         #region EXEC ('...')
 
-        /// <summary>Runs the text of EXEC ('...'): SET, CREATE/DROP PROCEDURE, FUNCTION and INDEX.</summary>
+        /// <summary>Runs the text of EXEC ('...'): CREATE/DROP PROCEDURE, FUNCTION and INDEX.</summary>
         private void Batch(string text)
         {
             var lits = new List<string>();
             string s = Mask(text, lits);
             Match m;
-            if (Regex.IsMatch(s, @"^SET\s", Opt)) return;
             if ((m = Regex.Match(s, @"^CREATE\s+(PROC|PROCEDURE|FUNCTION)\s+" + T + @"(.*)$", Opt)).Success)
             {
                 string name = Name(m.Groups[2].Value);

@@ -143,6 +143,14 @@ namespace CALLAZA.Base.Tests
             Assert.Equal(new[] { "item et_ITEM_PRESSED False", "data et_FORM_DATA_ADD", "right mtx", "toolbar 1281", "window 1299 CALLAZA_EXAMPLE1",
                 "item et_FORM_CLOSE True", "item et_FORM_CLOSE False" }, callaza_l_frm.CALLAZA_p_Events);
             Assert.Empty(callaza_l_ao.CALLAZA_p_FormsCollection);
+
+            // The add-on has no handler of the client's own forms: their events bubble, with no error box
+            SAPbouiCOM.Form callaza_l_sboClient = callaza_l_app.Forms.GetForm("169", 0);
+            bool callaza_l_bItem = false, callaza_l_bData = false;
+            Assert.Null(CALLAZA_TestDialogs.CALLAZA_m_RunClosing(() => callaza_l_bItem = CALLAZA_m_Press(callaza_l_sboClient)));
+            Assert.Null(CALLAZA_TestDialogs.CALLAZA_m_RunClosing(() => callaza_l_bData = callaza_l_app.RaiseFormDataEvent(
+                new SAPbouiCOM.BusinessObjectInfo { FormUID = callaza_l_sboClient.UniqueID, EventType = SAPbouiCOM.BoEventTypes.et_FORM_DATA_ADD })));
+            Assert.True(callaza_l_bItem && callaza_l_bData);
         }
 
         [Fact]

@@ -115,7 +115,7 @@ namespace CALLAZA.Base.Tests
 
         #region CALLAZA_Matrix, CALLAZA_Matrixes
         [Fact]
-        public void CALLAZA_Matrix_FindsAndSelectsRowsEqualToOrStartingWithAValue()
+        public void CALLAZA_Matrix_FindsAndSelectsRowsEqualToOrContainingAValue()
         {
             Fill("Anna;1;", "Bob;2;", "anna;3;", "Annabel;4;");
 
@@ -123,15 +123,17 @@ namespace CALLAZA.Base.Tests
             Assert.Equal(A(1), callaza_i_m.CALLAZA_m_GetRowsEqualValue("colName", "Anna").ToArray());
             Assert.Equal(A(2), callaza_i_m.CALLAZA_m_GetRowsEqualValue(2, "2").ToArray());
             Assert.Empty(callaza_i_m.CALLAZA_m_GetRowsEqualValue("colName", "Ann"));
-            // Starting with: case-insensitive prefix, first row found, 0 when none; an empty value finds none
+            // Containing: case-insensitive anywhere in the cell, first row found, 0 when none; an empty value finds none
             Assert.Equal(1, callaza_i_m.CALLAZA_m_GetRowContainValue("colName", "aNN"));
             Assert.Equal(4, callaza_i_m.CALLAZA_m_GetRowContainValue("colName", "annab"));
-            Assert.Equal(0, callaza_i_m.CALLAZA_m_GetRowContainValue("colName", "nna"));
+            Assert.Equal(1, callaza_i_m.CALLAZA_m_GetRowContainValue("colName", "nna"));
+            Assert.Equal(4, callaza_i_m.CALLAZA_m_GetRowContainValue("colName", "BEL"));
+            Assert.Equal(0, callaza_i_m.CALLAZA_m_GetRowContainValue("colName", "annabella"));
             Assert.Equal(0, callaza_i_m.CALLAZA_m_GetRowContainValue("colName", ""));
 
             callaza_i_m.CALLAZA_m_SelectRowsEqualValue("colName", "anna");
             Assert.Equal(A(3), Sel());
-            // Selecting the row that starts with a value first clears the selection
+            // Selecting the row that contains a value first clears the selection
             callaza_i_m.CALLAZA_m_SelectRowContainValue("colName", "b");
             Assert.Equal(A(2), Sel());
             callaza_i_m.CALLAZA_m_SelectRowContainValue("colName", "");

@@ -169,6 +169,10 @@ namespace CALLAZA.Base.Tests
             Assert.True((System.DateTime.Now - callaza_l_dtStart).TotalMilliseconds >= 800);
             Assert.EndsWith("= SRC:after the lock", CALLAZA_m_LogLines(callaza_l_clsAddOn)[5]);
             Assert.Same(callaza_l_sBox, callaza_l_sboApplication.LastMessageBoxText);
+            // A log file that cannot be opened: one box tells of it and the call returns
+            callaza_l_clsAddOn.CALLAZA_p_LogMsgFile = "";
+            callaza_l_clsAddOn.CALLAZA_m_LogMsgWrite("S", "SRC", "lost");
+            Assert.StartsWith(CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness("CALLAZA_AddOn", "CALLAZA_m_LogMsgWrite_01") + "\r\n", callaza_l_sboApplication.LastMessageBoxText);
             callaza_l_clsAddOn.CALLAZA_m_CompanyDisconnect();
         }
 

@@ -120,6 +120,12 @@ namespace CALLAZA.Base.Tests
             callaza_l_clsResult = callaza_l_clsSP.CALLAZA_m_RunBatchSP(callaza_i_sSP, new ArrayList { "b", 4 }, 1, 2);
             Assert.False(callaza_l_clsResult.CALLAZA_p_IsError);
             Assert.Equal("b!", callaza_l_clsResult.CALLAZA_p_ResultTable.Rows[0]["Txt"]);
+
+            // Untyped long, decimal, date and bool values are written in SQL form
+            callaza_l_clsResult = callaza_l_clsSP.CALLAZA_m_RunSP(callaza_i_sSP, new ArrayList { new DateTime(2026, 12, 13, 9, 5, 0), true, 2.5m });
+            Assert.Equal(new object[] { "0", "", "20261213 09:05:00!", "2.5" }, callaza_l_clsResult.CALLAZA_p_ResultTable.Rows[0].ItemArray);
+            callaza_l_clsResult = callaza_l_clsSP.CALLAZA_m_RunBatchSP(callaza_i_sSP, new ArrayList { "c", 2L, 1.25m }, 1, 1);
+            Assert.Equal("2.50", callaza_l_clsResult.CALLAZA_p_ResultTable.Rows[0]["Total"]);
             Assert.False(callaza_i_sboCompany.InTransaction);
         }
 

@@ -11,15 +11,16 @@ namespace CALLAZA.Base.Tests
     {
         /// <summary>
         /// Runs the call while a watcher waits for a new open form, hands it to the action (on the form's own
-        /// thread) and closes it; returns the form's caption and texts
+        /// thread) and closes it; returns the form's caption and texts, null when none opened
         /// </summary>
         public static string CALLAZA_m_RunClosing(Action callaza_a_Call, Action<System.Windows.Forms.Form> callaza_a_OnForm = null)
         {
             string callaza_l_sSeen = null;
+            bool callaza_l_bReturned = false;
             int callaza_l_iBefore = Application.OpenForms.Count;
             Thread callaza_l_thWatcher = new Thread(() =>
             {
-                for (int i = 0; i < 600 && callaza_l_sSeen == null; i++)
+                for (int i = 0; i < 600 && callaza_l_sSeen == null && !callaza_l_bReturned; i++)
                 {
                     Thread.Sleep(100);
                     System.Windows.Forms.Form callaza_l_frm = null;
@@ -42,6 +43,8 @@ namespace CALLAZA.Base.Tests
             callaza_l_thWatcher.IsBackground = true;
             callaza_l_thWatcher.Start();
             callaza_a_Call();
+            // A call that returns without a form stops the watcher
+            callaza_l_bReturned = true;
             callaza_l_thWatcher.Join(5000);
             return callaza_l_sSeen;
         }
