@@ -1323,7 +1323,7 @@ namespace CALLAZA.Base.AddOn
         public object CALLAZA_m_ParseValue(string callaza_a_sValue, callaza_enum_Parse callaza_a_enumParse)
         {
             object objOut = null;
-            string Name = "";
+            string sTypeName = "";
             string sTemp = string.Empty;
 
             try
@@ -1334,26 +1334,26 @@ namespace CALLAZA.Base.AddOn
                 switch (callaza_a_enumParse)
                {
                    case callaza_enum_Parse.DateTime :
-                       Name = CALLAZA_AddOn.callaza_enum_Parse.DateTime.ToString();
+                       sTypeName = CALLAZA_AddOn.callaza_enum_Parse.DateTime.ToString();
                         // An empty string gives null for a date, and CALLAZA_m_ParseDateTime then
                         // throws when it unboxes that null. The numeric kinds give zero. A null
                         // string is not empty and reaches Parse.
                         if (callaza_a_sValue != string.Empty) objOut = System.DateTime.Parse(callaza_a_sValue); else objOut = null;
                         break;
                    case callaza_enum_Parse.Decimal :
-                       Name = CALLAZA_AddOn.callaza_enum_Parse.Decimal.ToString();
+                       sTypeName = CALLAZA_AddOn.callaza_enum_Parse.Decimal.ToString();
                        if (callaza_a_sValue != string.Empty) objOut = decimal.Parse(callaza_a_sValue); else objOut = 0.00m;
                        break;
                    case callaza_enum_Parse.Double :
-                       Name = CALLAZA_AddOn.callaza_enum_Parse.Double.ToString();
+                       sTypeName = CALLAZA_AddOn.callaza_enum_Parse.Double.ToString();
                         if (callaza_a_sValue != string.Empty) objOut = double.Parse(callaza_a_sValue); else objOut = 0.00;
                        break;
                    case callaza_enum_Parse.Float :
-                       Name = CALLAZA_AddOn.callaza_enum_Parse.Float.ToString();
+                       sTypeName = CALLAZA_AddOn.callaza_enum_Parse.Float.ToString();
                         if (callaza_a_sValue != string.Empty) objOut = float.Parse(callaza_a_sValue); else objOut = 0.00f;
                        break;
                    case callaza_enum_Parse.Int :
-                       Name = CALLAZA_AddOn.callaza_enum_Parse.Int.ToString();
+                       sTypeName = CALLAZA_AddOn.callaza_enum_Parse.Int.ToString();
                         if (callaza_a_sValue != string.Empty) objOut = int.Parse(callaza_a_sValue); else objOut = 0;
                        break;
                }
@@ -1362,7 +1362,7 @@ namespace CALLAZA.Base.AddOn
             {
                 sTemp = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_ParseValue_01");
                 sTemp = sTemp.Replace("%par1%", callaza_a_sValue);
-                sTemp = sTemp.Replace("%par2%", Name);
+                sTemp = sTemp.Replace("%par2%", sTypeName);
                 // The language template fills %par1% with the value and %par2% with the kind of
                 // value, then the parser's own message is appended.
                 throw new Exception(sTemp + e.Message);
@@ -1481,8 +1481,7 @@ namespace CALLAZA.Base.AddOn
         #region CALLAZA_m_AssignSboFormEvents
         public string CALLAZA_m_AssignSboFormEvents(string callaza_a_sFormSRF)
         {
-            callaza_a_sFormSRF = CALLAZA_m_AssignSboFormEvent(callaza_a_sFormSRF);
-            return callaza_a_sFormSRF;
+            return CALLAZA_m_AssignSboFormEvent(callaza_a_sFormSRF);
         }
         #endregion
 
@@ -2586,10 +2585,10 @@ namespace CALLAZA.Base.AddOn
             string sReturn = "";
             try
             {
-                int sErrCode;
+                int iErrCode;
                 string sErrMsg;
-                callaza_i_sboCompany.GetLastError(out sErrCode, out sErrMsg);
-                sReturn = "ErrorCode: " + sErrCode.ToString() + "; Description: " + sErrMsg;
+                callaza_i_sboCompany.GetLastError(out iErrCode, out sErrMsg);
+                sReturn = "ErrorCode: " + iErrCode.ToString() + "; Description: " + sErrMsg;
             }
             catch (Exception e)
             {
@@ -2639,16 +2638,16 @@ namespace CALLAZA.Base.AddOn
             CALLAZA_Lang.CALLAZA_m_SetLanguageSpec();
             // The last path segment is the language folder added in the constructor. It is swapped
             // for the new language. For example, Forms\en becomes Forms\de.
-            int P = callaza_i_sFormsDirectorySrc.LastIndexOf("\\");
-            callaza_i_sFormsDirectorySrc = callaza_i_sFormsDirectorySrc.Substring(0, P + 1) + CALLAZA_Lang.CALLAZA_p_MessagesLng;
+            int iSeparator = callaza_i_sFormsDirectorySrc.LastIndexOf("\\");
+            callaza_i_sFormsDirectorySrc = callaza_i_sFormsDirectorySrc.Substring(0, iSeparator + 1) + CALLAZA_Lang.CALLAZA_p_MessagesLng;
             callaza_i_sFormsDirectorySrcPath = callaza_i_sAddOnStartUpPath + callaza_i_sFormsDirectorySrc + "\\";
             // Forms are copied again into the user folder for the new language. An init call in a
             // non-RELEASE mode also deletes the existing copy first.
             CALLAZA_m_HandleUserForms(true);
             // Report paths are switched after the form files are copied. If the copy throws, the
             // report path keeps the old language.
-            P = callaza_i_sRptDirectory.LastIndexOf("\\");
-            callaza_i_sRptDirectory = callaza_i_sRptDirectory.Substring(0, P + 1) + CALLAZA_Lang.CALLAZA_p_MessagesLng;
+            iSeparator = callaza_i_sRptDirectory.LastIndexOf("\\");
+            callaza_i_sRptDirectory = callaza_i_sRptDirectory.Substring(0, iSeparator + 1) + CALLAZA_Lang.CALLAZA_p_MessagesLng;
             callaza_i_sRptDirectoryPath = callaza_i_sAddOnStartUpPath + callaza_i_sRptDirectory + "\\";
         }
         #endregion
@@ -2689,7 +2688,7 @@ namespace CALLAZA.Base.AddOn
         public int CALLAZA_m_CompanyConnect(string callaza_a_sMode)
         {
             int iRetValue;
-            string sDB = ((SAPbouiCOM.ICompany)this.callaza_i_sboApplication.Company).DatabaseName;
+            string sDB = this.callaza_i_sboApplication.Company.DatabaseName;
             try
             {
                 // In mode B the DI company of the running client is reused. Any other mode creates
@@ -2697,8 +2696,8 @@ namespace CALLAZA.Base.AddOn
                 if (callaza_a_sMode == "B") callaza_i_sboCompany = (SAPbobsCOM.Company)this.callaza_i_sboApplication.Company.GetDICompany(); else callaza_i_sboCompany = new SAPbobsCOM.Company();
                 if (!callaza_i_sboCompany.Connected)
                 {
-                    string sCC = ((SAPbobsCOM.ICompany)callaza_i_sboCompany).GetContextCookie();
-                    string sCCVM = ((SAPbouiCOM.ICompany)(callaza_i_sboApplication.Company)).GetConnectionContext(sCC);
+                    string sCC = callaza_i_sboCompany.GetContextCookie();
+                    string sCCVM = callaza_i_sboApplication.Company.GetConnectionContext(sCC);
                     iRetValue = callaza_i_sboCompany.SetSboLoginContext(sCCVM);
                     if (iRetValue != 0)
                     {
@@ -2794,13 +2793,13 @@ namespace CALLAZA.Base.AddOn
                 callaza_i_sCompanyName = callaza_i_sboApplication.Company.Name;
                 sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_TestCompany_01");
                 CALLAZA_p_SboApplication.SetStatusBarMessage("Add-on" + " " + "{" + callaza_i_sAddOnName + "}" + " " + sErrMsg + " " + "{" + callaza_i_sCompanyName + "}", SAPbouiCOM.BoMessageTime.bmt_Short, false);
-                    foreach (System.Data.DataRow callaza_a_sboRow in callaza_a_dsCompanyDataSet.Tables["Table"].Rows)
+                    foreach (System.Data.DataRow callaza_a_drTableRow in callaza_a_dsCompanyDataSet.Tables["Table"].Rows)
                     {
                         try
                         {
-                            callaza_a_sTableName = callaza_a_sboRow["Name"].ToString().ToUpper().Trim();
+                            callaza_a_sTableName = callaza_a_drTableRow["Name"].ToString().ToUpper().Trim();
                             blnField = true;
-                            if (callaza_a_sboRow.Table.Columns.Contains(sField)) if (callaza_a_sboRow[sField].ToString().ToUpper() == "NO") blnField = false;
+                            if (callaza_a_drTableRow.Table.Columns.Contains(sField)) if (callaza_a_drTableRow[sField].ToString().ToUpper() == "NO") blnField = false;
                             if (blnField)
                             {
                                 // The previous row's user table is released before the next lookup.
@@ -2811,16 +2810,16 @@ namespace CALLAZA.Base.AddOn
                                 // missing, and the catch below then marks the test as failed.
                                 if (callaza_a_sTableName.IndexOf(callaza_i_sPrefixNamespace) != -1 || (callaza_i_sPrefixNamespace2 != "" ? callaza_a_sTableName.IndexOf(callaza_i_sPrefixNamespace2) != -1 : false)) callaza_a_sboUserTable = callaza_i_sboCompany.UserTables.Item(callaza_a_sTableName);
                                 //Find Child tables
-                                System.Data.DataRelationCollection callaza_a_sboChilds = callaza_a_sboRow.Table.ChildRelations;
-                                if (callaza_a_sboChilds.Count > 0)
+                                System.Data.DataRelationCollection callaza_a_relChilds = callaza_a_drTableRow.Table.ChildRelations;
+                                if (callaza_a_relChilds.Count > 0)
                                 {
-                                    System.Data.DataRow[] callaza_a_sboFields = callaza_a_sboRow.GetChildRows(callaza_a_sboChilds[0]);
+                                    System.Data.DataRow[] callaza_a_drcFields = callaza_a_drTableRow.GetChildRows(callaza_a_relChilds[0]);
                                     callaza_a_clsUserFields = CALLAZA_p_Bussiness.CALLAZA_m_GetUserFields(callaza_i_sboCompany, callaza_a_sTableName, callaza_i_sPrefixNamespace, callaza_i_sPrefixNamespace2);
-                                    foreach (System.Data.DataRow sboField2 in callaza_a_sboFields)
+                                    foreach (System.Data.DataRow drField in callaza_a_drcFields)
                                     {
-                                        callaza_a_sFieldName = "U_" + sboField2["Name"].ToString().Trim();
+                                        callaza_a_sFieldName = "U_" + drField["Name"].ToString().Trim();
                                         blnField = true;
-                                        if (sboField2.Table.Columns.Contains(sField)) if (sboField2[sField].ToString().ToUpper() == "NO") blnField = false;
+                                        if (drField.Table.Columns.Contains(sField)) if (drField[sField].ToString().ToUpper() == "NO") blnField = false;
                                         if (blnField)
                                         {
                                             // One missing field fails the whole test, but the loop
@@ -2868,12 +2867,12 @@ namespace CALLAZA.Base.AddOn
             {
                 if (callaza_a_bExist2007 | callaza_a_bExist2004)
                 {
-                    string Faults = "";
+                    string sVersionCur = "";
                     // The 2007 attribute takes priority when both exist. The procedures must also
                     // actually exist, not only carry a matching version.
-                    if (callaza_a_bExist2007) Faults = CALLAZA_p_Bussiness.CALLAZA_m_GetVerAttribute("2007", callaza_a_sAddOnVersionTable, "U_CALLAZA_VSP");
-                    else if (callaza_a_bExist2004) Faults = CALLAZA_p_Bussiness.CALLAZA_m_GetVerAttribute("2004", callaza_a_sAddOnVersionTable, "U_CALLAZA_VSP");
-                    if (Faults == callaza_a_sStoredProceduresVersion && CALLAZA_p_Bussiness.CALLAZA_m_ExistAddonSP()) callaza_retVal = true;
+                    if (callaza_a_bExist2007) sVersionCur = CALLAZA_p_Bussiness.CALLAZA_m_GetVerAttribute("2007", callaza_a_sAddOnVersionTable, "U_CALLAZA_VSP");
+                    else if (callaza_a_bExist2004) sVersionCur = CALLAZA_p_Bussiness.CALLAZA_m_GetVerAttribute("2004", callaza_a_sAddOnVersionTable, "U_CALLAZA_VSP");
+                    if (sVersionCur == callaza_a_sStoredProceduresVersion && CALLAZA_p_Bussiness.CALLAZA_m_ExistAddonSP()) callaza_retVal = true;
                 }
             }
             catch (Exception e)
@@ -2892,12 +2891,12 @@ namespace CALLAZA.Base.AddOn
             {
                 if (callaza_a_bExist2007 | callaza_a_bExist2004)
                 {
-                    string Faults = "";
+                    string sVersionCur = "";
                     // With only the 2004 attribute, the version is empty and matches only an empty
                     // expected version.
-                    if (callaza_a_bExist2007) Faults = CALLAZA_p_Bussiness.CALLAZA_m_GetVerAttribute("2007", callaza_a_sAddOnVersionTable, "U_CALLAZA_VOB");
-                    else if (callaza_a_bExist2004) Faults = "";
-                    if (Faults == callaza_a_sUserObjectsVersion ) callaza_retVal = true;
+                    if (callaza_a_bExist2007) sVersionCur = CALLAZA_p_Bussiness.CALLAZA_m_GetVerAttribute("2007", callaza_a_sAddOnVersionTable, "U_CALLAZA_VOB");
+                    else if (callaza_a_bExist2004) sVersionCur = "";
+                    if (sVersionCur == callaza_a_sUserObjectsVersion ) callaza_retVal = true;
                 }
             }
             catch (Exception e)
@@ -3019,14 +3018,14 @@ namespace CALLAZA.Base.AddOn
             try
             {
                 callaza_a_sboForms = callaza_i_sboApplication.Forms;
-                string sbuffer = callaza_a_sboForms.ActiveForm.UniqueID;
+                string sActiveFormUID = callaza_a_sboForms.ActiveForm.UniqueID;
 
-                if (callaza_i_htFormsCollection.ContainsKey(sbuffer))
+                if (callaza_i_htFormsCollection.ContainsKey(sActiveFormUID))
                 {
-                    callaza_i_clsCurrentFormCALLAZA = (CALLAZA.Base.Form.CALLAZA_Form)callaza_i_htFormsCollection[sbuffer];
+                    callaza_i_clsCurrentFormCALLAZA = (CALLAZA.Base.Form.CALLAZA_Form)callaza_i_htFormsCollection[sActiveFormUID];
                     callaza_retVal = callaza_i_clsCurrentFormCALLAZA;
                 }
-                else if (sbuffer.IndexOf("F_", 0) != -1) callaza_retVal = callaza_i_clsCurrentFormSAP;
+                else if (sActiveFormUID.IndexOf("F_", 0) != -1) callaza_retVal = callaza_i_clsCurrentFormSAP;
             }
             catch (Exception e)
             {
@@ -3187,17 +3186,17 @@ namespace CALLAZA.Base.AddOn
         /// <returns>Client name.</returns>
         public string CALLAZA_m_GetClientNameEV()
         {
-            string callaza_a_sbuffer = "";
+            string callaza_a_sClientName = "";
             try
             {
-                callaza_a_sbuffer = System.Environment.GetEnvironmentVariable("CLIENTNAME");
-                if (callaza_a_sbuffer == null) callaza_a_sbuffer = "";
+                callaza_a_sClientName = System.Environment.GetEnvironmentVariable("CLIENTNAME");
+                if (callaza_a_sClientName == null) callaza_a_sClientName = "";
             }
             catch (Exception e)
             {
                 throw e;
             }
-            return callaza_a_sbuffer;
+            return callaza_a_sClientName;
         }
         #endregion
 
