@@ -254,7 +254,7 @@ namespace CALLAZA.Base.Form
 		/// </summary>
 		public bool CALLAZA_m_TestMandatoryItems(out string callaza_a_sErrMessage)
 		{
-			string sTableName = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_TestMandatoryItems_01");
+			string sErrMsgHeader = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_TestMandatoryItems_01");
 
 			callaza_a_sErrMessage = "";
 			bool bRetVal = true;
@@ -280,7 +280,7 @@ namespace CALLAZA.Base.Form
 			}
 
 			if (!bRetVal)
-				callaza_a_sErrMessage = sTableName + callaza_a_sErrMessage;
+				callaza_a_sErrMessage = sErrMsgHeader + callaza_a_sErrMessage;
 
 			return bRetVal;
 		}
@@ -290,7 +290,7 @@ namespace CALLAZA.Base.Form
 		/// </summary>
 		public bool CALLAZA_m_TestMandatoryItemsU(out string callaza_a_sErrMessage)
 		{
-			string sTableName = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_TestMandatoryItemsU_01");
+			string sErrMsgHeader = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_TestMandatoryItemsU_01");
 
 			callaza_a_sErrMessage = "";
 			bool bRetVal = true;
@@ -470,7 +470,7 @@ namespace CALLAZA.Base.Form
 
 
 			if (!bRetVal)
-				callaza_a_sErrMessage = sTableName + callaza_a_sErrMessage;
+				callaza_a_sErrMessage = sErrMsgHeader + callaza_a_sErrMessage;
 
 			return bRetVal;
 		}
@@ -480,7 +480,7 @@ namespace CALLAZA.Base.Form
 		/// </summary>
 		public bool CALLAZA_m_TestMandatoryColumns(out string callaza_a_sErrMessage, string callaza_a_sMatrixUID, bool callaza_a_bEmptyBottomRow)
 		{
-			string sTableName = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_TestMandatoryColumns_01");
+			string sErrMsgHeader = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_TestMandatoryColumns_01");
 
 			callaza_a_sErrMessage = "";
 			bool bRetVal = true;
@@ -560,7 +560,7 @@ namespace CALLAZA.Base.Form
 
 			if (!bRetVal)
 			{
-				callaza_a_sErrMessage = sTableName;
+				callaza_a_sErrMessage = sErrMsgHeader;
 
 				// Hashtable order is not defined, so the column messages may appear in any order.
 				// Columns that passed keep their empty string and add nothing.
@@ -577,7 +577,7 @@ namespace CALLAZA.Base.Form
 		/// </summary>
 		public bool CALLAZA_m_TestMandatoryColumnsU(out string callaza_a_sErrMessage, string callaza_a_sMatrixUID, bool callaza_a_bEmptyBottomRow)
 		{
-			string sTableName = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_TestMandatoryColumnsU_01");
+			string sErrMsgHeader = CALLAZA_Lang.CALLAZA_m_GetErrMsgBaseBusiness(callaza_i_sBaseFormName, "CALLAZA_m_TestMandatoryColumnsU_01");
 
 			callaza_a_sErrMessage = "";
 			bool bRetVal = true;
@@ -722,7 +722,7 @@ namespace CALLAZA.Base.Form
 
 			if (!bRetVal)
 			{
-				callaza_a_sErrMessage = sTableName;
+				callaza_a_sErrMessage = sErrMsgHeader;
 
 				foreach (DictionaryEntry deItem in htb)
 					callaza_a_sErrMessage = callaza_a_sErrMessage + (string)deItem.Value;
@@ -751,7 +751,6 @@ namespace CALLAZA.Base.Form
 					//hledám záznam pouze v těch datových položek které mají DB obžnou usertable na kterou se mapuje metoda a tabulka v rámci classy
 					if (clsItem.CALLAZA_p_Mapping.CALLAZA_m_Contains(sDBTable))
 					{
-						string sItemUID = clsItem.CALLAZA_p_ItemUID;
 						string sDBField = clsItem.CALLAZA_p_Mapping[sDBTable].CALLAZA_p_FieldName;
 
 						string sValue;
@@ -794,7 +793,6 @@ namespace CALLAZA.Base.Form
 					//hledám záznam pouze v těch datových položek které mají DB obžnou usertable na kterou se mapuje metoda a tabulka v rámci classy
 					if (clsColumnMtx.CALLAZA_p_MappingMtx.CALLAZA_m_Contains(sDBTable))
 					{
-						string sItemUID = clsColumnMtx.CALLAZA_p_ColumnUID;
 						string sDBField = clsColumnMtx.CALLAZA_p_MappingMtx[sDBTable].CALLAZA_p_FieldName;
 
 						string sValue;

@@ -337,7 +337,7 @@ namespace CALLAZA.Base.Form
         public DataTable CALLAZA_m_GetRecords()
         {
             DataTable callaza_l_dtRecords = null;
-            ArrayList callaza_l_alSelectedRows = new ArrayList();
+            ArrayList callaza_l_alAllRows = new ArrayList();
             // Read outside the try block, so an unset grid surfaces here without the grid UID in
             // the message.
             int callaza_l_iRowCount = callaza_i_sboMatrix.RowCount;
@@ -345,9 +345,9 @@ namespace CALLAZA.Base.Form
             if (callaza_l_iRowCount > 0)
             {
                 for (int callaza_l_iRow = 1; callaza_l_iRow <= callaza_l_iRowCount; callaza_l_iRow++)
-                    callaza_l_alSelectedRows.Add(callaza_l_iRow);
+                    callaza_l_alAllRows.Add(callaza_l_iRow);
 
-                callaza_l_dtRecords = CALLAZA_m_GetRecords(callaza_l_alSelectedRows);
+                callaza_l_dtRecords = CALLAZA_m_GetRecords(callaza_l_alAllRows);
             }
 
             return callaza_l_dtRecords;
@@ -441,9 +441,7 @@ namespace CALLAZA.Base.Form
                 //Rellenando una lista de Values
                 foreach (CALLAZA_ColumnMtx callaza_l_clsColumnMtx in callaza_i_clsColumnsMtx)
                 {
-                    string callaza_l_sValue = "";
-                    callaza_l_sValue = callaza_i_clsColumnsMtx[callaza_l_clsColumnMtx].CALLAZA_p_Value;
-                    callaza_l_alValues.Add(callaza_l_sValue);
+                    callaza_l_alValues.Add(callaza_i_clsColumnsMtx[callaza_l_clsColumnMtx].CALLAZA_p_Value);
                 }
             }
             catch (Exception e)
@@ -842,9 +840,7 @@ namespace CALLAZA.Base.Form
 		///</summary>
 		public int CALLAZA_m_RowsCount()
 		{
-			int callaza_l_iRowCount = callaza_i_sboMatrix.RowCount;
-
-			return callaza_l_iRowCount;
+			return callaza_i_sboMatrix.RowCount;
 		}
 
 		///<summary>
@@ -854,14 +850,14 @@ namespace CALLAZA.Base.Form
 		{
 			// The new row gets the number RowCount + 1. For example, with 4 rows it becomes 5,
 			// which keeps column 0 consecutive.
-			int callaza_l_iRowCount = callaza_i_sboMatrix.RowCount + 1;
+			int callaza_l_iNewRow = callaza_i_sboMatrix.RowCount + 1;
 
             // Every column is cleared first so the appended row does not inherit the last loaded
             // or staged row's values.
             foreach (CALLAZA_ColumnMtx callaza_l_clsColumnMtx in this.CALLAZA_p_ColumnsMtx)
                 callaza_l_clsColumnMtx.CALLAZA_p_Value = "";
 
-			callaza_i_clsColumnsMtx[0].CALLAZA_p_Value = callaza_l_iRowCount.ToString();
+			callaza_i_clsColumnsMtx[0].CALLAZA_p_Value = callaza_l_iNewRow.ToString();
 
             // AddRow(1, -1) appends one row at the end of the grid.
             callaza_i_sboMatrix.AddRow(1, -1);
