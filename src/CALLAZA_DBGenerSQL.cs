@@ -317,7 +317,7 @@ namespace CALLAZA.Base
 				int callaza_a_iMaxCounter, ref int callaza_a_iIncrementCount) 
 			{
 				bool callaza_l_bResult							= true; 
-				DataRowCollection callaza_l_drcNamesList		= null;
+				DataRowCollection callaza_l_drcTables		= null;
 				string callaza_l_sTableName						= string.Empty;			
 				string callaza_l_sTableDescription				= string.Empty;				
 				// The language-specific column name is preferred. When it is missing or empty, the
@@ -339,10 +339,10 @@ namespace CALLAZA.Base
 				try 
 				{
 					callaza_l_sboUserTables						= (SAPbobsCOM.UserTablesMD)callaza_i_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oUserTables);
-					callaza_l_drcNamesList						= callaza_a_dsClassDataset.Tables["Table"].Rows;
+					callaza_l_drcTables						= callaza_a_dsClassDataset.Tables["Table"].Rows;
 					
 					// add all the tables defined into the cods file
-					foreach(DataRow callaza_l_drgTableName in callaza_l_drcNamesList) 
+					foreach(DataRow callaza_l_drgTableRow in callaza_l_drcTables) 
 					{				
 						if (callaza_i_bStorno)
 						{
@@ -353,24 +353,24 @@ namespace CALLAZA.Base
 
 						//Check if CLCreate [Y,N] "" exists. If [N] do no create, otherwise create.
 						callaza_l_bCreateObject				= true;
-						if (callaza_l_drgTableName.Table.Columns.Contains(callaza_l_sCLCreate))
-							if (callaza_l_drgTableName[callaza_l_sCLCreate].ToString().ToUpper() == "NO")
+						if (callaza_l_drgTableRow.Table.Columns.Contains(callaza_l_sCLCreate))
+							if (callaza_l_drgTableRow[callaza_l_sCLCreate].ToString().ToUpper() == "NO")
 								callaza_l_bCreateObject		= false;
 
 						if (callaza_l_bCreateObject)
 						{
-							callaza_l_sTableName			= callaza_l_drgTableName["Name"].ToString();					
+							callaza_l_sTableName			= callaza_l_drgTableRow["Name"].ToString();					
 							
 							// verify if in structure file is an description - multilanguage implementation for 9.0
-							if ((callaza_l_drgTableName.Table.Columns.Contains(callaza_l_sDescription)) && (callaza_l_drgTableName[callaza_l_sDescription].ToString() != "")) 
-								callaza_l_sTableDescription	= callaza_l_drgTableName[callaza_l_sDescription].ToString(); 
+							if ((callaza_l_drgTableRow.Table.Columns.Contains(callaza_l_sDescription)) && (callaza_l_drgTableRow[callaza_l_sDescription].ToString() != "")) 
+								callaza_l_sTableDescription	= callaza_l_drgTableRow[callaza_l_sDescription].ToString(); 
 							else
-								callaza_l_sTableDescription	= callaza_l_drgTableName["Description"].ToString(); 
+								callaza_l_sTableDescription	= callaza_l_drgTableRow["Description"].ToString(); 
 							
 							// check for specific inforamtion for 9.1 based on XML structure file - BoUTBTableType
 							callaza_l_sBoUTBTableType		= callaza_l_sKV_NoObject;
-							if (callaza_l_drgTableName.Table.Columns.Contains("BoUTBTableType"))									
-								callaza_l_sBoUTBTableType	= callaza_l_drgTableName["BoUTBTableType"].ToString();
+							if (callaza_l_drgTableRow.Table.Columns.Contains("BoUTBTableType"))									
+								callaza_l_sBoUTBTableType	= callaza_l_drgTableRow["BoUTBTableType"].ToString();
 
 							callaza_l_sCurrentItemCode		= callaza_l_sTableName;							
 							
@@ -680,8 +680,7 @@ namespace CALLAZA.Base
 						// Add-on tables are addressed with the @ prefix that user tables have in
 						// the database. Other names are taken as system tables and used as they
 						// are.
-						string callaza_l_sTableNameAUD		= "@" + callaza_a_sTableName;
-						callaza_a_sboUserFieldsMD.TableName = callaza_l_sTableNameAUD;
+						callaza_a_sboUserFieldsMD.TableName = "@" + callaza_a_sTableName;
 					}
 					else
 						callaza_a_sboUserFieldsMD.TableName = callaza_a_sTableName;
@@ -736,7 +735,6 @@ namespace CALLAZA.Base
 				string callaza_a_sBoFldSubTypes, string callaza_a_sSize, string callaza_a_sDefaultValue, out string callaza_a_sInsertingCurrentMessage) 
 			{
 				bool callaza_l_bResult								= true;
-				string callaza_l_sTableName							= string.Empty; 
 				// The table placeholder is filled after the @ prefix is decided, and the field
 				// name is escaped here. CUFD keeps the alias without U_.
 				string callaza_l_sQuery								= "SELECT FieldID FROM CUFD WHERE TableID='callaza_parameter' AND AliasID='" + callaza_a_sUserFieldName.Replace("'", "''") + "'";
@@ -1323,7 +1321,7 @@ namespace CALLAZA.Base
 				// The name is placed inside OBJECT_ID(N'[dbo].[...]'), so only objects in the dbo
 				// schema are found. Procedures and functions are then told apart with
 				// OBJECTPROPERTY.
-				string callaza_l_sTableScript				= "SELECT COUNT(*) AS cnt FROM dbo.sysobjects WHERE id=OBJECT_ID(N'[dbo].[callaza_parameter]') AND OBJECTPROPERTY(id, N'IsProcedure')=1";
+				string callaza_l_sProcedureScript				= "SELECT COUNT(*) AS cnt FROM dbo.sysobjects WHERE id=OBJECT_ID(N'[dbo].[callaza_parameter]') AND OBJECTPROPERTY(id, N'IsProcedure')=1";
 				string callaza_l_sFunctionScript			= "SELECT COUNT(*) AS cnt FROM dbo.sysobjects WHERE id=OBJECT_ID(N'[dbo].[callaza_parameter]') AND OBJECTPROPERTY(id, N'IsScalarFunction')=1";
 				// Indexes are matched by name alone, ignoring case and table. The same index name
 				// on any table counts as existing.
@@ -1331,22 +1329,22 @@ namespace CALLAZA.Base
 				
 				try 
 				{
-					string callaza_l_sScriptName			= "";
+					string callaza_l_sScript			= "";
 					switch (callaza_a_sType)
 					{
 						case "P":
-							callaza_l_sScriptName			= callaza_l_sTableScript.Replace("callaza_parameter", callaza_a_sName.Replace("'", "''")); 
+							callaza_l_sScript			= callaza_l_sProcedureScript.Replace("callaza_parameter", callaza_a_sName.Replace("'", "''")); 
 							break;
 						case "F":
-							callaza_l_sScriptName			= callaza_l_sFunctionScript.Replace("callaza_parameter", callaza_a_sName.Replace("'", "''")); 
+							callaza_l_sScript			= callaza_l_sFunctionScript.Replace("callaza_parameter", callaza_a_sName.Replace("'", "''")); 
 							break;
 						case "I":
-							callaza_l_sScriptName			= callaza_l_sIndexScript.Replace("callaza_parameter", callaza_a_sName.Replace("'", "''")); 
+							callaza_l_sScript			= callaza_l_sIndexScript.Replace("callaza_parameter", callaza_a_sName.Replace("'", "''")); 
 							break;
 					}
 
 					// verify the existance
-					string callaza_l_sExist					= callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sScriptName);					
+					string callaza_l_sExist					= callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sScript);					
 					// The first column of the first row holds the COUNT(*) result. Any value other
 					// than "0" is taken as existing.
 					if (callaza_l_sExist != "0")
@@ -1369,7 +1367,7 @@ namespace CALLAZA.Base
 			/// <param name="callaza_a_sTableName">Table - required for Indexes creation</param>
 			private void CALLAZA_m_CreateDBObject(string callaza_a_sType, string callaza_a_sName,string callaza_a_sContent, string callaza_a_sTableName) 
 			{
-				string callaza_l_sBaseMethod				= string.Empty;
+				string callaza_l_sCommand				= string.Empty;
 				string callaza_l_sObjName					= string.Empty;
 				string callaza_l_sCurrent					= string.Empty;
 
@@ -1377,7 +1375,7 @@ namespace CALLAZA.Base
 				// procedure or function when it is created. It is set again afterwards for the
 				// session. It is sent as a statement of its own: inside EXEC ('...') it would end
 				// with that batch.
-				string callaza_l_sOnWithDelete				= "SET ANSI_NULLS ON";
+				string callaza_l_sAnsiNullsOn				= "SET ANSI_NULLS ON";
 				string callaza_l_sDropProcedure				= "DROP PROCEDURE [dbo].[callaza_parameter]";
 				string callaza_l_sDropFunction				= "DROP FUNCTION [dbo].[callaza_parameter]";
 				// An index is dropped as table.index, so the table name is built into this
@@ -1413,22 +1411,22 @@ namespace CALLAZA.Base
 						// already exists on the server.
 						callaza_l_sCurrentDrop				= callaza_l_sCurrentDrop.Replace("callaza_parameter", callaza_l_sObjName);
 						callaza_l_sCurrentDrop				= "('" + callaza_l_sCurrentDrop + "')";
-						callaza_l_sBaseMethod				= "EXEC " + callaza_l_sCurrentDrop; //de aici obtin si EXEC din fata
-						callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sBaseMethod);
+						callaza_l_sCommand				= "EXEC " + callaza_l_sCurrentDrop; //de aici obtin si EXEC din fata
+						callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sCommand);
 					}
 
 					// Command 'SET ANSI_NULLS ON' must be first otherwise we receive runtime error while accessing the object
-					callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sOnWithDelete);
+					callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sAnsiNullsOn);
 					
 					// create new object					
 					callaza_l_sCurrent						= callaza_l_sCurrent.Replace("'", "''");											
 					callaza_l_sCurrent						= "('" + callaza_l_sCurrent + "')";
 					//aici callaza_l_sCurrent e un string cu continutul propriu-zis(cu CREATE ...-ul respectiv)
-					callaza_l_sBaseMethod					= "EXEC " + callaza_l_sCurrent;
-					callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sBaseMethod);
+					callaza_l_sCommand					= "EXEC " + callaza_l_sCurrent;
+					callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sCommand);
 
 					// 'SET ANSI_NULLS ON' again after the creation statement
-					callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sOnWithDelete);					
+					callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sAnsiNullsOn);					
 				}
 				catch (System.Exception ex)
 				{
@@ -1462,7 +1460,7 @@ namespace CALLAZA.Base
 				if (callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sQuery)=="1")						
 					callaza_l_bIsObject4Suported										= true;
 				
-				DataRowCollection callaza_l_drcNamesList								= null;
+				DataRowCollection callaza_l_drcObjects								= null;
 				DataRow [] callaza_l_drcChildTables 									= null;
 				DataRow [] callaza_l_drcFindColumns										= null;
 				DataRow [] callaza_l_drcFormColumns										= null;
@@ -1513,10 +1511,10 @@ namespace CALLAZA.Base
 
 				try 
 				{
-					callaza_l_drcNamesList												= callaza_a_dsClassDataset.Tables["Object"].Rows;								
+					callaza_l_drcObjects												= callaza_a_dsClassDataset.Tables["Object"].Rows;								
 					
 					// add all the tables defined into the cods file
-					foreach(DataRow callaza_l_drUserObject in callaza_l_drcNamesList) 
+					foreach(DataRow callaza_l_drUserObject in callaza_l_drcObjects) 
 					{		
 						callaza_l_bFormSRFIsValid										= false;
 						if (callaza_i_bStorno)
@@ -2045,10 +2043,10 @@ namespace CALLAZA.Base
 				{
 					// The form text is stored in NewFormSrf as an N'' literal, with single quotes
 					// doubled. The code is escaped the same way.
-					string s="UPDATE OUDO SET NewFormSrf=N'" + callaza_a_sFormSRF.Replace("'", "''") + "' WHERE Code=N'" + callaza_a_sCode.Replace("'", "''") + "'";
+					string callaza_l_sQuery="UPDATE OUDO SET NewFormSrf=N'" + callaza_a_sFormSRF.Replace("'", "''") + "' WHERE Code=N'" + callaza_a_sCode.Replace("'", "''") + "'";
 					// The helper returns any error text through result. An empty string means
 					// success, and that is how the caller reads it.
-					callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(s, out result);
+					callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sQuery, out result);
 				}
 				catch(System.Exception ex)
 				{

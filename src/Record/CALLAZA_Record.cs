@@ -162,7 +162,7 @@ namespace CALLAZA.Base.Record
         /// that were queued, and then calls the DI operation. Any exception is wrapped with the
         /// operation name and rethrown.
         /// </summary>
-        private CALLAZA_RecordResult CALLAZA_m_Operation(callaza_enum_RecordOperation callaza_a_enum)
+        private CALLAZA_RecordResult CALLAZA_m_Operation(callaza_enum_RecordOperation callaza_a_enumOperation)
         {
             SAPbobsCOM.UserTables lUserTables = null;
             SAPbobsCOM.UserTable lUserTable = null;
@@ -174,7 +174,7 @@ namespace CALLAZA.Base.Record
                 try
                 {
                     lUserTables = callaza_i_sboCompany.UserTables;
-                    lUserTable = (SAPbobsCOM.UserTable)lUserTables.Item(callaza_i_sUserTable);
+                    lUserTable = lUserTables.Item(callaza_i_sUserTable);
                 }
                 catch
                 {
@@ -190,7 +190,7 @@ namespace CALLAZA.Base.Record
                 // UserTable object are not carried into this write.
                 this.CALLAZA_m_ClearFields(lColFields);
 
-                if (callaza_a_enum == callaza_enum_RecordOperation.Update || callaza_a_enum == callaza_enum_RecordOperation.Remove)
+                if (callaza_a_enumOperation == callaza_enum_RecordOperation.Update || callaza_a_enumOperation == callaza_enum_RecordOperation.Remove)
                 {
                     // Update and Remove need an existing Code. If the lookup fails, an "invalid
                     // Code" result is returned and no write is attempted. An empty Name keeps the
@@ -198,7 +198,7 @@ namespace CALLAZA.Base.Record
                     callaza_i_bGetByKey = lUserTable.GetByKey(callaza_i_sCode);
                     if (callaza_i_bGetByKey && callaza_i_sName != "") { lUserTable.Name = callaza_i_sName; }
                 }
-                else if (callaza_a_enum == callaza_enum_RecordOperation.Add)
+                else if (callaza_a_enumOperation == callaza_enum_RecordOperation.Add)
                 {
                     lUserTable.Code = callaza_i_sCode;
                     lUserTable.Name = callaza_i_sName;
@@ -207,10 +207,10 @@ namespace CALLAZA.Base.Record
 
                 if (callaza_i_bGetByKey)
                 {
-                    if (callaza_a_enum != callaza_enum_RecordOperation.Remove)
+                    if (callaza_a_enumOperation != callaza_enum_RecordOperation.Remove)
                     {
                         //Assign values
-                        string lsUserField = "";
+                        string ls_CurrentUserField = "";
                         try
                         {
                             int li_index = -1;
@@ -218,7 +218,7 @@ namespace CALLAZA.Base.Record
                             foreach (string ls_userfield in callaza_i_alUserFields)
                             {
                                 li_index += 1;
-                                lsUserField = ls_userfield;
+                                ls_CurrentUserField = ls_userfield;
                                 // A values list shorter than the fields list throws here and is
                                 // reported with the field being processed.
                                 lColFields.Item(ls_userfield).Value = callaza_i_alUserValues[li_index];
@@ -226,7 +226,7 @@ namespace CALLAZA.Base.Record
                         }
                         catch (Exception error)
                         {
-                            string ls_ErrMsg = "Company {" + callaza_i_sboCompany.CompanyName + "}:  UserTable {" + callaza_i_sUserTable + "}:  UserField {" + lsUserField + "} " + error.Message + " !";
+                            string ls_ErrMsg = "Company {" + callaza_i_sboCompany.CompanyName + "}:  UserTable {" + callaza_i_sUserTable + "}:  UserField {" + ls_CurrentUserField + "} " + error.Message + " !";
                             rs_RecordResult = CALLAZA_m_GenerateRecordResultCALLAZA(ls_ErrMsg);
                             // An unknown field, or a value its field does not take, returns this error
                             // result without a write. The finally block still clears the queued values.
@@ -238,7 +238,7 @@ namespace CALLAZA.Base.Record
 
                     int li_ReturnCode = 0;
 
-                    switch (callaza_a_enum)
+                    switch (callaza_a_enumOperation)
                     {
                         case (callaza_enum_RecordOperation.Add):
                             li_ReturnCode = lUserTable.Add();
@@ -263,7 +263,7 @@ namespace CALLAZA.Base.Record
             }
             catch (System.Exception error)
             {
-                throw new Exception("CALLAZA_Record :: Operation :: " + callaza_a_enum.ToString() + " :: " + error.Message);
+                throw new Exception("CALLAZA_Record :: Operation :: " + callaza_a_enumOperation.ToString() + " :: " + error.Message);
             }
             finally
             {
@@ -365,8 +365,7 @@ namespace CALLAZA.Base.Record
         {
             get
             {
-                string ls_ErrorDescription = "ERROR {" + callaza_i_sErrorCode + "}: " + callaza_i_sErrorMsg;
-                return ls_ErrorDescription;
+                return "ERROR {" + callaza_i_sErrorCode + "}: " + callaza_i_sErrorMsg;
             }
         }
 

@@ -61,7 +61,7 @@ namespace CALLAZA.Base.StoredProcs
             string lSQLCommand = "";
             Type ltipo = null;
             string ls_Params = " ";
-            string ls_Mod = "";
+            string ls_Separator = "";
             string callaza_ls_ErrMsg = String.Empty;
 
             try
@@ -86,7 +86,7 @@ namespace CALLAZA.Base.StoredProcs
                         // The separator is left off only after the last parameter. For three
                         // values 'a', 5 and 'b' the text becomes " 'a', 5, 'b'". The leading space
                         // in ls_Params keeps the procedure name apart from the first value.
-                        if (li_index == li_Count) { ls_Mod = ""; } else { ls_Mod = ", "; };
+                        if (li_index == li_Count) { ls_Separator = ""; } else { ls_Separator = ", "; };
 
                         // String, Int32, Int64, Decimal, DateTime and Boolean values are written.
                         // Any other type is skipped and adds nothing, not even its separator, so
@@ -97,16 +97,16 @@ namespace CALLAZA.Base.StoredProcs
                             case "String":
                                 // Doubling single quotes keeps a value such as O'Brien inside one
                                 // SQL literal as 'O''Brien'.
-                                ls_Params = ls_Params + "'" + objParam.ToString().Replace("'", "''") + "'" + ls_Mod;
+                                ls_Params = ls_Params + "'" + objParam.ToString().Replace("'", "''") + "'" + ls_Separator;
                                 break;
                             case "Int32":
-                                ls_Params = ls_Params + objParam.ToString() + ls_Mod;
+                                ls_Params = ls_Params + objParam.ToString() + ls_Separator;
                                 break;
                             case "Int64":
                             case "Decimal":
                             case "DateTime":
                             case "Boolean":
-                                ls_Params = ls_Params + CALLAZA_m_FormatTypedParam(objParam) + ls_Mod;
+                                ls_Params = ls_Params + CALLAZA_m_FormatTypedParam(objParam) + ls_Separator;
                                 break;
                         }
                     }
@@ -188,7 +188,7 @@ namespace CALLAZA.Base.StoredProcs
             string lSQLCommand = "";
             Type ltipo = null;
             string ls_Params = " ";
-            string ls_Mod = "";
+            string ls_Separator = "";
             string callaza_ls_ErrMsg = String.Empty;
 
             try
@@ -206,21 +206,21 @@ namespace CALLAZA.Base.StoredProcs
                     {
                         li_index += 1;
                         ltipo = objParam.GetType();
-                        if (li_index == li_Count) { ls_Mod = ""; } else { ls_Mod = ", "; };
+                        if (li_index == li_Count) { ls_Separator = ""; } else { ls_Separator = ", "; };
 
                         switch (ltipo.Name)
                         {
                             case "String":
-                                ls_Params = ls_Params + "'" + objParam.ToString().Replace("'", "''") + "'" + ls_Mod;
+                                ls_Params = ls_Params + "'" + objParam.ToString().Replace("'", "''") + "'" + ls_Separator;
                                 break;
                             case "Int32":
-                                ls_Params = ls_Params + objParam.ToString() + ls_Mod;
+                                ls_Params = ls_Params + objParam.ToString() + ls_Separator;
                                 break;
                             case "Int64":
                             case "Decimal":
                             case "DateTime":
                             case "Boolean":
-                                ls_Params = ls_Params + CALLAZA_m_FormatTypedParam(objParam) + ls_Mod;
+                                ls_Params = ls_Params + CALLAZA_m_FormatTypedParam(objParam) + ls_Separator;
                                 break;
                         }
                     }
@@ -291,7 +291,7 @@ namespace CALLAZA.Base.StoredProcs
             string lSQLCommand = "";
             Type ltipo = null;
             string ls_Params = " ";
-            string ls_Mod = "";
+            string ls_Separator = "";
 
             try
             {
@@ -313,21 +313,21 @@ namespace CALLAZA.Base.StoredProcs
                     {
                         li_index += 1;
                         ltipo = objParam.GetType();
-                        if (li_index == li_Count) { ls_Mod = ""; } else { ls_Mod = ", "; };
+                        if (li_index == li_Count) { ls_Separator = ""; } else { ls_Separator = ", "; };
 
                         switch (ltipo.Name)
                         {
                             case "String":
-                                ls_Params = ls_Params + "'" + objParam.ToString().Replace("'", "''") + "'" + ls_Mod;
+                                ls_Params = ls_Params + "'" + objParam.ToString().Replace("'", "''") + "'" + ls_Separator;
                                 break;
                             case "Int32":
-                                ls_Params = ls_Params + objParam.ToString() + ls_Mod;
+                                ls_Params = ls_Params + objParam.ToString() + ls_Separator;
                                 break;
                             case "Int64":
                             case "Decimal":
                             case "DateTime":
                             case "Boolean":
-                                ls_Params = ls_Params + CALLAZA_m_FormatTypedParam(objParam) + ls_Mod;
+                                ls_Params = ls_Params + CALLAZA_m_FormatTypedParam(objParam) + ls_Separator;
                                 break;
                         }
                     }
@@ -390,7 +390,7 @@ namespace CALLAZA.Base.StoredProcs
             string lSQLCommand = "";
             string ls_type = "";
             string ls_Params = " ";
-            string ls_Mod = "";
+            string ls_Separator = "";
             string callaza_ls_ErrMsg = String.Empty;
 
             try
@@ -412,23 +412,23 @@ namespace CALLAZA.Base.StoredProcs
                             // Type codes ignore case. An unknown code skips the value and its
                             // separator, the same as in the other overloads.
                             ls_type = callaza_a_alParamsType[li_index].ToString().ToUpper();
-                            if (li_index == li_Count - 1) { ls_Mod = ""; } else { ls_Mod = ", "; };
+                            if (li_index == li_Count - 1) { ls_Separator = ""; } else { ls_Separator = ", "; };
 
                             switch (ls_type)
                             {
                                 case "V":
-                                    ls_Params = ls_Params + "'" + callaza_a_alParams[li_index].ToString().Replace("'", "''") + "'" + ls_Mod;
+                                    ls_Params = ls_Params + "'" + callaza_a_alParams[li_index].ToString().Replace("'", "''") + "'" + ls_Separator;
                                     break;
                                 case "NV":
                                     // The N prefix makes the literal a Unicode string, so
                                     // characters outside the server code page are kept.
-                                    ls_Params = ls_Params + "N'" + callaza_a_alParams[li_index].ToString().Replace("'", "''") + "'" + ls_Mod;
+                                    ls_Params = ls_Params + "N'" + callaza_a_alParams[li_index].ToString().Replace("'", "''") + "'" + ls_Separator;
                                     break;
                                 case "I":
-                                    ls_Params = ls_Params + CALLAZA_m_FormatNumericParam(callaza_a_alParams[li_index]) + ls_Mod;
+                                    ls_Params = ls_Params + CALLAZA_m_FormatNumericParam(callaza_a_alParams[li_index]) + ls_Separator;
                                     break;
                                 case "D":
-                                    ls_Params = ls_Params + CALLAZA_m_FormatNumericParam(callaza_a_alParams[li_index]) + ls_Mod;
+                                    ls_Params = ls_Params + CALLAZA_m_FormatNumericParam(callaza_a_alParams[li_index]) + ls_Separator;
                                     break;
                             }
                         }
