@@ -364,8 +364,8 @@ namespace SAPbobsCOM
         {
             DataRow o = Db.FindObject(name);
             if (o == null || (string)o["type"] != "P") throw Sql.Err("Could not find stored procedure '" + name + "'.");
-            var bl = new List<string>();
-            Match m = Regex.Match(Mask((string)o["body"], bl), @"^CREATE\s+PROC(?:EDURE)?\s+" + T + @"\s*(.*?)\s*\bAS\b\s*(.*)$", Opt);
+            var bodyLits = new List<string>();
+            Match m = Regex.Match(Mask((string)o["body"], bodyLits), @"^CREATE\s+PROC(?:EDURE)?\s+" + T + @"\s*(.*?)\s*\bAS\b\s*(.*)$", Opt);
             string ps = m.Groups[2].Value.Trim();
             if (ps.StartsWith("(") && ps.EndsWith(")")) ps = ps.Substring(1, ps.Length - 2);
             string body = Regex.Replace(m.Groups[3].Value.Trim(), @"^BEGIN\b(.*)\bEND$", "$1", Opt);
@@ -383,11 +383,11 @@ namespace SAPbobsCOM
             for (int i = 0; i < parList.Count; i++)
             {
                 Match p = Regex.Match(parList[i], @"^@(\w+)\s+(\w+)(?:\s*\([^()]*\))?(?:\s*=\s*(.+?))?(?:\s+OUT(?:PUT)?)?$", Opt);
-                if (!p.Success) throw Sql.Err("Incorrect syntax near '" + Restore(parList[i], bl) + "'.");
+                if (!p.Success) throw Sql.Err("Incorrect syntax near '" + Restore(parList[i], bodyLits) + "'.");
                 Type type = ParamType(p.Groups[2].Value);
                 object v;
                 if (i < argList.Count) v = Literal(argList[i], lits);
-                else if (p.Groups[3].Success) v = Literal(p.Groups[3].Value.Trim(), bl);
+                else if (p.Groups[3].Success) v = Literal(p.Groups[3].Value.Trim(), bodyLits);
                 else throw Sql.Err("Procedure or function '" + name + "' expects parameter '@" + p.Groups[1].Value + "', which was not supplied.");
                 table.Columns.Add("p_" + p.Groups[1].Value, type);
                 values.Add(Sql.Conv(v, type));
@@ -407,7 +407,7 @@ namespace SAPbobsCOM
                 object value;
                 try
                 {
-                    var col = new DataColumn("e" + table.Columns.Count, typeof(object), Restore(expr, bl));
+                    var col = new DataColumn("e" + table.Columns.Count, typeof(object), Restore(expr, bodyLits));
                     table.Columns.Add(col);
                     value = table.Rows[0][col];
                 }

@@ -189,7 +189,7 @@ namespace SAPbouiCOM
             doc.LoadXml(XmlStr);
             foreach (XmlElement action in doc.DocumentElement.SelectNodes("forms/action|Forms/action"))
             {
-                if (A(action, "type") != "add") throw new Exception("Batch - Unsupported form action [" + A(action, "type") + "]");
+                if (Attr(action, "type") != "add") throw new Exception("Batch - Unsupported form action [" + Attr(action, "type") + "]");
                 foreach (XmlElement f in action.SelectNodes("form")) LoadForm(f);
             }
             foreach (XmlElement action in doc.DocumentElement.SelectNodes("Menus/action|menus/action")) LoadMenus(action, null);
@@ -275,50 +275,50 @@ namespace SAPbouiCOM
 
         #region batch loading
 
-        private static string A(XmlElement e, string name, string def = "")
+        private static string Attr(XmlElement e, string name, string def = "")
         {
             return e.HasAttribute(name) ? e.GetAttribute(name) : def;
         }
 
-        private static int N(XmlElement e, string name, int def = 0)
+        private static int IntAttr(XmlElement e, string name, int def = 0)
         {
             int v;
-            return int.TryParse(A(e, name), out v) ? v : def;
+            return int.TryParse(Attr(e, name), out v) ? v : def;
         }
 
         private void LoadForm(XmlElement f)
         {
-            string uid = A(f, "uid");
+            string uid = Attr(f, "uid");
             if (uid == "") throw new Exception("Form - Missing uid");
             if (Forms.Find(uid) != null) throw new Exception("Form - Already exists [" + uid + "]");
-            var form = new Form(this, uid, A(f, "FormType", A(f, "appformnumber")))
+            var form = new Form(this, uid, Attr(f, "FormType", Attr(f, "appformnumber")))
             {
-                Title = A(f, "title"), Left = N(f, "left"), Top = N(f, "top"), Width = N(f, "width"), Height = N(f, "height")
+                Title = Attr(f, "title"), Left = IntAttr(f, "left"), Top = IntAttr(f, "top"), Width = IntAttr(f, "width"), Height = IntAttr(f, "height")
             };
             foreach (XmlElement d in f.SelectNodes("datasources/userdatasources/action[@type='add']/datasource"))
-                form.DataSources.UserDataSources.Add(A(d, "uid"), (BoDataType)N(d, "type"), N(d, "size", 10));
+                form.DataSources.UserDataSources.Add(Attr(d, "uid"), (BoDataType)IntAttr(d, "type"), IntAttr(d, "size", 10));
             foreach (XmlElement d in f.SelectNodes("datasources/dbdatasources/action[@type='add']/datasource"))
-                form.DataSources.DBDataSources.Add(A(d, "tablename"));
+                form.DataSources.DBDataSources.Add(Attr(d, "tablename"));
             foreach (XmlElement i in f.SelectNodes("items/action[@type='add']/item"))
             {
-                string iuid = A(i, "uid");
+                string iuid = Attr(i, "uid");
                 foreach (Item x in form.Items.List) if (x.UniqueID == iuid) throw new Exception("Item - Already exists [" + iuid + "]");
-                var item = new Item(form, iuid, (BoFormItemTypes)N(i, "type"))
+                var item = new Item(form, iuid, (BoFormItemTypes)IntAttr(i, "type"))
                 {
-                    Left = N(i, "left"), Top = N(i, "top"), Width = N(i, "width"), Height = N(i, "height"),
-                    Visible = A(i, "visible", "1") != "0", Enabled = A(i, "enabled", "1") != "0"
+                    Left = IntAttr(i, "left"), Top = IntAttr(i, "top"), Width = IntAttr(i, "width"), Height = IntAttr(i, "height"),
+                    Visible = Attr(i, "visible", "1") != "0", Enabled = Attr(i, "enabled", "1") != "0"
                 };
                 XmlElement sp = i["specific"];
                 if (sp != null) LoadSpecific(item.Specific, sp);
                 form.Items.List.Add(item);
             }
             Forms.Add(form);
-            form.Visible = A(f, "visible", "1") != "0";
+            form.Visible = Attr(f, "visible", "1") != "0";
         }
 
         private static void LoadSpecific(object spec, XmlElement sp)
         {
-            string caption = A(sp, "caption");
+            string caption = Attr(sp, "caption");
             DataBind bind = null;
             if (spec is EditText) bind = ((EditText)spec).DataBind;
             else if (spec is StaticText) ((StaticText)spec).Caption = caption;
@@ -328,8 +328,8 @@ namespace SAPbouiCOM
             {
                 var c = (CheckBox)spec;
                 c.Caption = caption;
-                c.ValOn = A(sp, "val_on", c.ValOn);
-                c.ValOff = A(sp, "val_off", c.ValOff);
+                c.ValOn = Attr(sp, "val_on", c.ValOn);
+                c.ValOff = Attr(sp, "val_off", c.ValOff);
                 bind = c.DataBind;
             }
             else if (spec is ComboBox)
@@ -340,17 +340,17 @@ namespace SAPbouiCOM
             else if (spec is Matrix)
             {
                 var m = (Matrix)spec;
-                if (sp.HasAttribute("SelectionMode")) m.SelectionMode = (BoMatrixSelect)N(sp, "SelectionMode");
+                if (sp.HasAttribute("SelectionMode")) m.SelectionMode = (BoMatrixSelect)IntAttr(sp, "SelectionMode");
                 foreach (XmlElement ce in sp.SelectNodes("columns/action[@type='add']/column"))
                 {
-                    Column c = m.Columns.Add(A(ce, "uid"), (BoFormItemTypes)N(ce, "type"));
-                    c.Title = A(ce, "title");
-                    c.Description = A(ce, "description");
-                    c.Visible = A(ce, "visible", "1") != "0";
-                    c.Editable = A(ce, "editable", "1") != "0";
-                    c.Width = N(ce, "width");
-                    c.ValOn = A(ce, "val_on", c.ValOn);
-                    c.ValOff = A(ce, "val_off", c.ValOff);
+                    Column c = m.Columns.Add(Attr(ce, "uid"), (BoFormItemTypes)IntAttr(ce, "type"));
+                    c.Title = Attr(ce, "title");
+                    c.Description = Attr(ce, "description");
+                    c.Visible = Attr(ce, "visible", "1") != "0";
+                    c.Editable = Attr(ce, "editable", "1") != "0";
+                    c.Width = IntAttr(ce, "width");
+                    c.ValOn = Attr(ce, "val_on", c.ValOn);
+                    c.ValOff = Attr(ce, "val_off", c.ValOff);
                     LoadValidValues(c.ValidValues, ce);
                     LoadBind(c.DataBind, ce["databind"]);
                 }
@@ -361,32 +361,32 @@ namespace SAPbouiCOM
         private static void LoadValidValues(ValidValues values, XmlElement owner)
         {
             foreach (XmlElement v in owner.SelectNodes("ValidValues/action[@type='add']/ValidValue"))
-                values.Add(A(v, "value"), A(v, "description"));
+                values.Add(Attr(v, "value"), Attr(v, "description"));
         }
 
         private static void LoadBind(DataBind bind, XmlElement e)
         {
-            if (e != null && A(e, "databound") == "1") bind.SetBound(true, A(e, "table"), A(e, "alias"));
+            if (e != null && Attr(e, "databound") == "1") bind.SetBound(true, Attr(e, "table"), Attr(e, "alias"));
         }
 
         /// <summary>One add or remove action of menu XML; nested Menus add to their enclosing menu.</summary>
         private void LoadMenus(XmlElement action, MenuItem parent)
         {
-            string type = A(action, "type");
+            string type = Attr(action, "type");
             if (type != "add" && type != "remove") throw new Exception("Batch - Unsupported menu action [" + type + "]");
             foreach (XmlElement m in action.SelectNodes("Menu"))
             {
-                string uid = A(m, "UniqueID");
+                string uid = Attr(m, "UniqueID");
                 if (type == "remove") { Menus.RemoveEx(uid); continue; }
                 if (Menus.Find(uid) != null) throw new Exception("Menu - Already exists [" + uid + "]");
-                string fatherUID = A(m, "FatherUID", parent != null ? parent.UID : "");
+                string fatherUID = Attr(m, "FatherUID", parent != null ? parent.UID : "");
                 MenuItem father = Menus.Find(fatherUID);
                 if (father == null) throw new Exception("Menu - Father not found [" + fatherUID + "]");
-                var item = new MenuItem(uid, A(m, "String"), (BoMenuType)N(m, "Type", 1))
+                var item = new MenuItem(uid, Attr(m, "String"), (BoMenuType)IntAttr(m, "Type", 1))
                 {
-                    Enabled = A(m, "Enabled", "1") != "0", Checked = A(m, "Checked", "0") == "1"
+                    Enabled = Attr(m, "Enabled", "1") != "0", Checked = Attr(m, "Checked", "0") == "1"
                 };
-                int pos = N(m, "Position", -1);
+                int pos = IntAttr(m, "Position", -1);
                 List<MenuItem> list = father.SubMenus.List;
                 if (pos < 0 || pos > list.Count) list.Add(item); else list.Insert(pos, item);
                 foreach (XmlElement sub in m.SelectNodes("Menus/action")) LoadMenus(sub, item);

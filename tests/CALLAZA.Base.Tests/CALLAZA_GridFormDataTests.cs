@@ -75,18 +75,18 @@ namespace CALLAZA.Base.Tests
 
         #region helpers
         /// <summary>Appends numbered rows "name;amount;day" to the grid</summary>
-        private void Fill(params string[] callaza_a_s)
+        private void Fill(params string[] callaza_a_sRows)
         {
             DataTable callaza_l_dt = new DataTable();
             foreach (string callaza_l_x in new[] { "colName", "colAmt", "colDay" }) callaza_l_dt.Columns.Add(callaza_l_x);
-            foreach (string callaza_l_x in callaza_a_s) callaza_l_dt.Rows.Add(callaza_l_x.Split(';'));
+            foreach (string callaza_l_x in callaza_a_sRows) callaza_l_dt.Rows.Add(callaza_l_x.Split(';'));
             callaza_i_m.CALLAZA_m_SetMatrixFromDataTable(callaza_l_dt, true);
         }
 
         /// <summary>A column of the grid as the client shows it, row by row</summary>
-        private string[] Cells(string callaza_a_s)
+        private string[] Cells(string callaza_a_sColumnUID)
         {
-            UI.Column callaza_l_c = callaza_i_m.CALLAZA_p_SboMatrix.Columns.Item(callaza_a_s);
+            UI.Column callaza_l_c = callaza_i_m.CALLAZA_p_SboMatrix.Columns.Item(callaza_a_sColumnUID);
             return Enumerable.Range(1, callaza_i_m.CALLAZA_p_SboMatrix.RowCount)
                 .Select(r => ((UI.EditText)callaza_l_c.Cells.Item(r).Specific).String).ToArray();
         }
@@ -96,20 +96,20 @@ namespace CALLAZA.Base.Tests
         private object[] Sel() { return callaza_i_m.CALLAZA_m_GetSelectedRows().ToArray(); }
 
         /// <summary>The user types into an edit item</summary>
-        private void TypeIn(string callaza_a_s, string callaza_a_v)
+        private void TypeIn(string callaza_a_sItemUID, string callaza_a_sValue)
         {
-            ((UI.EditText)callaza_i_sbo.Items.Item(callaza_a_s).Specific).String = callaza_a_v;
+            ((UI.EditText)callaza_i_sbo.Items.Item(callaza_a_sItemUID).Specific).String = callaza_a_sValue;
         }
 
-        private DI.UserTable Record(string callaza_a_s)
+        private DI.UserTable Record(string callaza_a_sCode)
         {
             DI.UserTable callaza_l_t = callaza_i_a.CALLAZA_p_SboCompany.UserTables.Item(TABLE);
-            return callaza_l_t.GetByKey(callaza_a_s) ? callaza_l_t : null;
+            return callaza_l_t.GetByKey(callaza_a_sCode) ? callaza_l_t : null;
         }
 
-        private static object Field(DI.UserTable callaza_a_t, string callaza_a_s)
+        private static object Field(DI.UserTable callaza_a_sboTable, string callaza_a_sField)
         {
-            return callaza_a_t.UserFields.Fields.Item(callaza_a_s).Value;
+            return callaza_a_sboTable.UserFields.Fields.Item(callaza_a_sField).Value;
         }
         #endregion
 
@@ -407,12 +407,12 @@ namespace CALLAZA.Base.Tests
             Assert.True(callaza_l_p.CALLAZA_m_TestMandatoryColumns(out callaza_l_s, "mtx", true));
             Assert.True(callaza_l_p.CALLAZA_m_TestMandatoryColumnsU(out callaza_l_s, "mtx", true));
 
-            foreach (UI.BoFormMode callaza_l_e in new[] { UI.BoFormMode.fm_ADD_MODE, UI.BoFormMode.fm_UPDATE_MODE })
+            foreach (UI.BoFormMode callaza_l_eMode in new[] { UI.BoFormMode.fm_ADD_MODE, UI.BoFormMode.fm_UPDATE_MODE })
             {
-                callaza_i_sbo.Mode = callaza_l_e;
-                foreach (bool callaza_l_u in new[] { false, true })
+                callaza_i_sbo.Mode = callaza_l_eMode;
+                foreach (bool callaza_l_bVariantU in new[] { false, true })
                 {
-                    Func<bool, bool> callaza_l_test = b => callaza_l_u
+                    Func<bool, bool> callaza_l_test = b => callaza_l_bVariantU
                         ? callaza_l_p.CALLAZA_m_TestMandatoryColumnsU(out callaza_l_s, "mtx", b)
                         : callaza_l_p.CALLAZA_m_TestMandatoryColumns(out callaza_l_s, "mtx", b);
                     // Each missing column is told once, whatever the number of rows
